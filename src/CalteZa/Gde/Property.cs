@@ -193,10 +193,10 @@ namespace CalteZa.Gde
         }
 
         /// <summary>
-        /// This constructor does not create the enum lists for non-Enum types, so EnumNames and
-        /// EnumValues are null there and Copy and CopyValues must check for null.
+        /// Starts from the defaults of the parameterless constructor, then applies the type.
         /// </summary>
         public Property(PropType type)
+            : this()
         {
 			this.values = new Dictionary<SampleRate, string>();
 
@@ -707,11 +707,10 @@ namespace CalteZa.Gde
                 // Both limits are masked to their low 28 bits before the size test below.
                 int lowValue = Convert.ToInt32(FixLO.ToUInt() & 0x0FFFFFFFu);
                 int highValue = Convert.ToInt32(FixHI.ToUInt() & 0x0FFFFFFFu);
-                DapShortFixed shortFixOne = new DapShortFixed(1);
-                int one = Convert.ToInt32(shortFixOne.ToUInt());
-                // The message shows FixHI as the upper bound, although the test compares one
-                // fixed-point step against the larger limit magnitude.
-                if (one > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapShortDelta < new DapShortFixed(0))
+                // The message shows FixHI as the upper bound, although the test compares the step
+                // against the larger limit magnitude.
+                int delta = Convert.ToInt32(this.dapShortDelta.ToUInt());
+                if (delta > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapShortDelta < new DapShortFixed(0))
                 {
                     throw new OutOfBoundsException(String.Format("{0}: Delta value not within the accepted range {1} to {2}", this.dapShortDelta, 0, this.FixHI));
                 }
@@ -735,9 +734,8 @@ namespace CalteZa.Gde
                 // Both limits are masked to their low 48 bits before the size test below.
                 long lowValue = Convert.ToInt64(FixLO.ToULong() & 0xFFFFFFFFFFFFUL);
                 long highValue = Convert.ToInt64(FixHI.ToULong() & 0xFFFFFFFFFFFFUL);
-                FixedPoint longFixOne = new DapLongFixed(1L);
-                long one = Convert.ToInt64(longFixOne.ToULong());
-                if (one > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapLongDelta < new DapLongFixed(0L))
+                long delta = Convert.ToInt64(this.dapLongDelta.ToULong());
+                if (delta > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapLongDelta < new DapLongFixed(0L))
                 {
                     throw new OutOfBoundsException(String.Format("{0}: Delta value not within the accepted range {1} to {2}", this.dapLongDelta, 0, this.FixHI));
                 }
@@ -905,8 +903,6 @@ namespace CalteZa.Gde
             this.type = copy.type;
             this.description = copy.description;
 
-            // This throws when this instance was built for a non-Enum type, because its lists were
-            // never created.
             this.EnumNames.Clear();
             if (copy.EnumNames != null)
             {
