@@ -1,9 +1,10 @@
 #region Using_Directives
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
-using Microsoft.ApplicationBlocks.Data;
 using System.Web;
 using log4net;
 using System.Web.Security;
@@ -27,6 +28,38 @@ namespace ElneLor.Components {
         crElneLor.CApplication tCrElneLor = new crElneLor.CApplication();
         return tCrElneLor.ConnectionString();
       }
+    }
+
+    /// <summary>
+    /// The settings of the web.config section "ElneLor", built by ElneLorConfigHandler.
+    /// </summary>
+    public static ConfigManager ConfigAppSettings
+    {
+      get { return (ConfigManager)ConfigurationManager.GetSection("ElneLor"); }
+    }
+
+    /// <summary>
+    /// One entry per setting; an entry left out keeps 0, false or null.
+    /// </summary>
+    internal ConfigManager(NameValueCollection settings) {
+      this.__AdministratorPrivId = Convert.ToInt32(settings["AdministratorPrivId"]);
+      this.__AjaxInterval = Convert.ToInt32(settings["AjaxInterval"]);
+      this.__AttachMaxSize = Convert.ToInt32(settings["AttachMaxSize"]);
+      this.__ImageUploadMaxSize = Convert.ToInt32(settings["ImageUploadMaxSize"]);
+      this.__PageSize = Convert.ToInt32(settings["PageSize"]);
+      this.__SecurityVerifyCode = Convert.ToBoolean(settings["SecurityVerifyCode"]);
+      this.__SecurityRember = Convert.ToBoolean(settings["SecurityRember"]);
+      this.__MobileTypePriv = settings["MobileTypePriv"];
+      this.__MobileRemindPriv = settings["MobileRemindPriv"];
+      this.__MobileOutPriv = settings["MobileOutPriv"];
+      this.__RtxEnabled = Convert.ToBoolean(settings["RtxEnabled"]);
+      this.__SkypeButtonEnabled = Convert.ToBoolean(settings["SkypeButtonEnabled"]);
+      this.__LoginKey = Convert.ToBoolean(settings["LoginKey"]);
+      this.__WebSign = Convert.ToBoolean(settings["WebSign"]);
+      this.__WebSignButton = settings["WebSignButton"];
+      this.__OcMark = Convert.ToBoolean(settings["OcMark"]);
+      this.__OAHelp = Convert.ToBoolean(settings["OAHelp"]);
+      this.__Theme = settings["Theme"];
     }
 
     public int AdministratorPrivId

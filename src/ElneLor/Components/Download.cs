@@ -1,6 +1,5 @@
 #region Using_Directives
 using System.Web;
-using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 
 using log4net;

@@ -3,7 +3,6 @@ using System;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
-using Microsoft.ApplicationBlocks.Data;
 using System.Web;
 using log4net;
 using log4net.Config;

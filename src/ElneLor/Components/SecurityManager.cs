@@ -4,7 +4,6 @@ using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Security.Cryptography;
-using Microsoft.ApplicationBlocks.Data;
 using log4net;
 using System.Web;
 using System.Web.Security;

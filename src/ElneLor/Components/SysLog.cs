@@ -2,7 +2,6 @@
 using System.Web;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using Microsoft.ApplicationBlocks.Data;
 #endregion
 
 namespace ElneLor.Components {

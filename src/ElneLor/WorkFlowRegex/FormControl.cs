@@ -5,7 +5,6 @@ using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Web;
-using Microsoft.ApplicationBlocks.Data;
 using log4net;
 #endregion
 

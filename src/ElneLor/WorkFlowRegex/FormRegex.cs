@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using System.Collections;
-using Microsoft.ApplicationBlocks.Data;
 using log4net;
 #endregion
 

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.ApplicationBlocks.Data;
 using System.Web;
 using System.Security.Cryptography;
 using ElneLor.Components;
