@@ -1048,7 +1048,7 @@ namespace Selmetra.Thermography.SmartView.Components
             FileUtilities.ImageSaveIssues saveIssue = FileUtilities.CheckForSaveIssues(newFileName);
             // The model is written only when no save issue is detected; the issue check result is
             // always reported, whether it was written or not.
-            if (saveIssue == FileUtilities.ImageSaveIssues.NoIssuesDetected)
+            if (saveIssue == FileUtilities.ImageSaveIssues.None)
             {
                 // ensure proper xml content before saving
                 this.Annotations.ToXmlDocument();

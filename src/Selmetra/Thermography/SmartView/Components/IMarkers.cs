@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 
-using Selmetra.Thermography.Interfaces;
 using Selmetra.Thermography.IRAccess;
 
 namespace Selmetra.Thermography.SmartView.Components

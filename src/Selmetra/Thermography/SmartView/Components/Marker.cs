@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Collections.Generic;
 
 using Selmetra.Thermography.IRAccess;
-using Selmetra.Thermography.IRAccess.Camera;
-using Selmetra.Thermography.IRAccess.Data;
 using Selmetra.Thermography.IRAccess.Language;
 
 using Selmetra.Thermography.SmartView.Components;

@@ -1,8 +1,6 @@
 using System.Drawing;
 
 using Selmetra.Thermography.IRAccess;
-using Selmetra.Thermography.IRAccess.Camera;
-using Selmetra.Thermography.IRAccess.Data;
 using Selmetra.Thermography.IRAccess.Language;
 
 namespace Selmetra.Thermography.SmartView.Components

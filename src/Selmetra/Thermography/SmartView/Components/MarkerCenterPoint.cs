@@ -1,13 +1,8 @@
 using System.Drawing;
 
 using Selmetra.Thermography.IRAccess;
-using Selmetra.Thermography.IRAccess.Analyse;
-using Selmetra.Thermography.IRAccess.Analyse.MinMaxFinder;
-using Selmetra.Thermography.IRAccess.Camera;
-using Selmetra.Thermography.IRAccess.Data;
 
 using Selmetra.Thermography.SmartView.Components;
-using Selmetra.Thermography.SmartView.Components.InternalOverlays;
 
 namespace Selmetra.Thermography.SmartView.Components
 {

@@ -17,7 +17,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		/// temperature ranges are null and both areas are empty until CopyPropertiesTo fills them
 		/// in.
 		/// </summary>
-		protected MarkerEllipse():this(null,null,null,TemperatureUnit.CELSIUS,new RectangleF(0, 0, 0, 0), new RectangleF(0, 0, 0, 0))
+		protected MarkerEllipse():this(null,null,null,TemperatureUnit.Celsius,new RectangleF(0, 0, 0, 0), new RectangleF(0, 0, 0, 0))
 		{
 		}
 		#region constructors

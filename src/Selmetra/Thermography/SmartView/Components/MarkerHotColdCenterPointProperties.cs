@@ -24,7 +24,7 @@ namespace Selmetra.Thermography.SmartView.Components
         #region Constructors
 
 		public MarkerHotColdCenterPointProperties()
-            :this(TemperatureUnit.CELSIUS, false) { }
+            :this(TemperatureUnit.Celsius, false) { }
 
         public MarkerHotColdCenterPointProperties(TemperatureUnit unit, Boolean supportEmissivityChanges)
           : base(unit, supportEmissivityChanges)

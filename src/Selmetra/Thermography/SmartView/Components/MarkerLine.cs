@@ -17,7 +17,7 @@ namespace Selmetra.Thermography.SmartView.Components
         /// The parameterless constructor is a blank prototype for NewTypeOfThis; its ranges stay
         /// null until properties are copied in.
         /// </summary>
-        protected MarkerLine() : this(null, null, null, TemperatureUnit.CELSIUS, new RectangleF(0, 0, 0, 0), new RectangleF(0, 0, 0, 0))
+        protected MarkerLine() : this(null, null, null, TemperatureUnit.Celsius, new RectangleF(0, 0, 0, 0), new RectangleF(0, 0, 0, 0))
         {
         }
 
@@ -292,7 +292,7 @@ namespace Selmetra.Thermography.SmartView.Components
                     {
                         // -274 °C is below absolute zero, so it can never be a real reading and
                         // marks a point with no temperature.
-                        newPoint.TemperatureValue = new Temperature(TemperatureUnit.CELSIUS, -274d);
+                        newPoint.TemperatureValue = new Temperature(TemperatureUnit.Celsius, -274d);
                     }
 
                     lineTemps.Add(newPoint);

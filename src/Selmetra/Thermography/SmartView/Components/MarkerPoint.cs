@@ -50,7 +50,7 @@ namespace Selmetra.Thermography.SmartView.Components
             get
             {
                 String strSpotEmissivity = "";
-                if (TemperatureUnit.NONE != TemperatureUnit)
+                if (TemperatureUnit.None != TemperatureUnit)
                 {
                     if (null != this.Emissivity)
                         strSpotEmissivity = this.Emissivity.ToString();
@@ -62,7 +62,7 @@ namespace Selmetra.Thermography.SmartView.Components
         public string GetBackgroundTempDisplayString(TemperatureUnit unit)
         {
             String strSpotBackgroundTemp = "";
-            if (TemperatureUnit.NONE != unit)
+            if (TemperatureUnit.None != unit)
             {
                 if (null != this.BackgroundTemp)
                     strSpotBackgroundTemp = BackgroundTemp.ToString(unit, this.AccurateRange, this.ApproximateRange);
@@ -73,7 +73,7 @@ namespace Selmetra.Thermography.SmartView.Components
         public string GetBackgroundTempDisplayString(TemperatureUnit unit, Boolean includeUnit)
         {
             String strSpotBackgroundTemp = "";
-            if (TemperatureUnit.NONE != unit)
+            if (TemperatureUnit.None != unit)
             {
                 if (null != this.BackgroundTemp)
                     strSpotBackgroundTemp = BackgroundTemp.ToString(unit, this.AccurateRange, this.ApproximateRange, includeUnit);
@@ -121,7 +121,7 @@ namespace Selmetra.Thermography.SmartView.Components
         public string GetTemperatureDisplayString(TemperatureUnit unit)
         {
             String strSpotTemp = "";
-            if (TemperatureUnit.NONE != unit)
+            if (TemperatureUnit.None != unit)
             {
                 if (null != this.Temperature)
                     strSpotTemp = Temperature.ToString(unit, this.AccurateRange, this.ApproximateRange);
@@ -132,7 +132,7 @@ namespace Selmetra.Thermography.SmartView.Components
         public string GetTemperatureDisplayString(TemperatureUnit unit, Boolean includeUnit)
         {
             String strSpotTemp = "";
-            if (TemperatureUnit.NONE != unit)
+            if (TemperatureUnit.None != unit)
             {
                 if (null != this.Temperature)
                     strSpotTemp = Temperature.ToString(unit, this.AccurateRange, this.ApproximateRange, includeUnit);
@@ -192,7 +192,7 @@ namespace Selmetra.Thermography.SmartView.Components
             }
 
             // emissivity support needs to be disabled when temperature is not being shown...
-            if (TemperatureUnit.NONE == unit)
+            if (TemperatureUnit.None == unit)
                 supportEmissivityChanges = false;
 
             new MarkerPointProperties(unit, supportEmissivityChanges) { Marker = this }.ShowDialog();
@@ -295,7 +295,7 @@ namespace Selmetra.Thermography.SmartView.Components
 
             if (this.Label != null)
             {
-                if (TemperatureUnit.NONE != TemperatureUnit)
+                if (TemperatureUnit.None != TemperatureUnit)
                 {
                     // now we support setting the main spot array temp in
                     // the Spot Label as an option
@@ -343,17 +343,17 @@ namespace Selmetra.Thermography.SmartView.Components
                                                 // Fahrenheit difference.
                                                 switch (this.TemperatureUnit)
                                                 {
-                                                    case TemperatureUnit.CELSIUS:
+                                                    case TemperatureUnit.Celsius:
                                                         {
                                                             convCelsiusTemp = this.AverageTemp.Celsius - refMarker2.AverageTemp.Celsius;
                                                         }
                                                         break;
-                                                    case TemperatureUnit.FAHRENHEIT:
+                                                    case TemperatureUnit.Fahrenheit:
                                                         {
                                                             convCelsiusTemp = this.AverageTemp.Fahrenheit - refMarker2.AverageTemp.Fahrenheit;
                                                         }
                                                         break;
-                                                    case TemperatureUnit.KELVIN:
+                                                    case TemperatureUnit.Kelvin:
                                                         {
                                                             convCelsiusTemp = this.AverageTemp.Kelvin - refMarker2.AverageTemp.Kelvin;
                                                         }
@@ -391,12 +391,12 @@ namespace Selmetra.Thermography.SmartView.Components
             double convertedValue = celsiusValue;
             switch (destUnit)
             {
-                case TemperatureUnit.FAHRENHEIT:
+                case TemperatureUnit.Fahrenheit:
                     // Only the scale is applied and the 32 offset is left out, because the input
                     // is a temperature difference. For example, 10 °C becomes 18 °F.
                     convertedValue = (9.0 * celsiusValue) / 5.0;
                     break;
-                case TemperatureUnit.KELVIN:
+                case TemperatureUnit.Kelvin:
                     convertedValue = celsiusValue; // the scale is the same, except for zero offset, which we don't deal with in the retrieved temps
                     break;
             }

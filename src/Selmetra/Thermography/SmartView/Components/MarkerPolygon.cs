@@ -15,7 +15,7 @@ namespace Selmetra.Thermography.SmartView.Components
     /// Initializes a new instance of the MarkerPolygon class.
     /// </summary>
     protected MarkerPolygon()
-      : this(null, null, null, TemperatureUnit.CELSIUS)
+      : this(null, null, null, TemperatureUnit.Celsius)
     {
     }
 

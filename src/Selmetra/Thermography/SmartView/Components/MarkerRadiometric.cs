@@ -4,7 +4,6 @@ using System.Text;
 using Selmetra.Thermography.IRAccess;
 using System.Drawing;
 using System.IO;
-using Selmetra.Thermography.SmartView.IO;
 
 namespace Selmetra.Thermography.SmartView.Components
 {
@@ -440,7 +439,7 @@ namespace Selmetra.Thermography.SmartView.Components
         {
             // Dereferences Emissivity and BackgroundTemp, so both must be set before this overload
             // is used; the same holds for every overload that takes no explicit values.
-            return GetTemperature(frameIndex, x, y, false, Emissivity.Value, BackgroundTemp.Celsius);
+            return GetTemperature(frameIndex, x, y, false, (double)Emissivity.Value, BackgroundTemp.Celsius);
         }
 
         /// <summary>
@@ -525,7 +524,7 @@ namespace Selmetra.Thermography.SmartView.Components
         /// <returns>Temperature of the pixel or null if (x,y) is not a valid address on the sensor</returns>
         public Temperature GetSensorTemperature(int frameIndex, int x, int y)
         {
-            return GetTemperature(frameIndex, x, y, true, Emissivity.Value, BackgroundTemp.Celsius);
+            return GetTemperature(frameIndex, x, y, true, (double)Emissivity.Value, BackgroundTemp.Celsius);
         }
 
         /// <summary>
@@ -620,7 +619,7 @@ namespace Selmetra.Thermography.SmartView.Components
                     {
                         // Null temperatures are dropped, so the list can be shorter than the
                         // number of marker pixels.
-                        Temperature newTemp = (ParentImage as IRadiometric).GetTemperature(frameIndex, x, y, Emissivity.Value, BackgroundTemp.Celsius);
+                        Temperature newTemp = (ParentImage as IRadiometric).GetTemperature(frameIndex, x, y, (double)Emissivity.Value, BackgroundTemp.Celsius);
 
                         if (newTemp != null)
                         {
@@ -672,7 +671,7 @@ namespace Selmetra.Thermography.SmartView.Components
             {
                 // Points come from GetAllSensorPoints and are already relative to the image's
                 // radiometric area, hence the sensor variant of the lookup.
-                Temperature newTemp = imageradiommetric.GetSensorTemperature(frameIndex, p.X, p.Y, Emissivity.Value, BackgroundTemp.Celsius);
+                Temperature newTemp = imageradiommetric.GetSensorTemperature(frameIndex, p.X, p.Y, (double)Emissivity.Value, BackgroundTemp.Celsius);
                 Color pixel = imageradiommetric.GetColor(frameIndex, p.X, p.Y);
 
                 if (newTemp != null)

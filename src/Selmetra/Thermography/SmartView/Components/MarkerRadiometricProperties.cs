@@ -60,7 +60,7 @@ namespace Selmetra.Thermography.SmartView.Components
         {
             base.UpdateTranslations(updateDynamicData);
 
-            emissivityPage.Text = Language.LanguageLookup.GetString("EMISSIVITY");
+            emissivityPage.Text = IRAccess.Language.LanguageLookup.GetString("EMISSIVITY");
         }
 
         public MarkerRadiometricProperties(TemperatureUnit unit)

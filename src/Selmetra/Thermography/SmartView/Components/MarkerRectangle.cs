@@ -58,7 +58,7 @@ namespace Selmetra.Thermography.SmartView.Components
 			// ParentImage must implement IRadiometric; otherwise the "as" cast yields null.
 			IRadiometric ir = (ParentImage as IRadiometric);
 			sensorSize = RadiometricArea.Size;
-			for (int y = RadiometricArea.Top; y <= RadiometricArea.Bottom; y++)
+			for (int y = RadiometricArea.Top; y < RadiometricArea.Bottom; y++)
 			{
 				for (int x = RadiometricArea.Left; x < RadiometricArea.Right; x++)
 				{
@@ -72,7 +72,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		{
 			List<SensorTemperaturePoint> temps = new List<SensorTemperaturePoint>();
 			IRadiometric ir = (ParentImage as IRadiometric);
-			for (int y = RadiometricArea.Top; y <= RadiometricArea.Bottom; y++)
+			for (int y = RadiometricArea.Top; y < RadiometricArea.Bottom; y++)
 			{
 				for (int x = RadiometricArea.Left; x < RadiometricArea.Right; x++)
 				{

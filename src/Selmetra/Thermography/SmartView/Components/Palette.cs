@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Selmetra.Thermography.IRAccess;
 using Selmetra.Thermography.IRAccess.Language;
-using Selmetra.Utils;
 
 namespace Selmetra.Thermography.SmartView.Components
 {

@@ -938,8 +938,8 @@ namespace Selmetra.Thermography.SmartView.Components {
                         ImportGraphConfiguration();
 
                         // List and identify all matching profiles
-                        MarkerTypes value = MarkerTypes.Line;
-                        if((MarkersInterface.SupportedMarkerTypes & value) == value) {
+                        MarkerTypes lineType = MarkerTypes.Line;
+                        if((MarkersInterface.SupportedMarkerTypes & lineType) == lineType) {
                             string key = LanguageLookup.GetString("LINE");
                             index = graphDisplayComboBox.Items.Add(key);
                             graphDisplayComboBoxMapping[index] = ChartTypes.LineProfile;

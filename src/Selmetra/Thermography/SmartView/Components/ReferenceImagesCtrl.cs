@@ -10,7 +10,6 @@ namespace Selmetra.Thermography.SmartView.Components
 {
 	using Selmetra.Thermography.IRAccess;
 	using Selmetra.Thermography.IRAccess.Language;
-	using Selmetra.Thermography.ThermalCore;
 
 	public class ReferenceImagesCtrl : System.Windows.Forms.UserControl, IUpdateableTranslation 
 	{

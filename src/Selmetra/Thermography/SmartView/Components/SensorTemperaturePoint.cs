@@ -1,5 +1,6 @@
 namespace Selmetra.Thermography.SmartView.Components
 {
+    using Selmetra.Thermography.IRAccess;
     using System.Drawing;
 
     /// <summary>

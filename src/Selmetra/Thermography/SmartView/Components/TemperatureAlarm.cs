@@ -1,6 +1,7 @@
-namespace Selmetra.Thermography.SmartView.Components
+namespace Selmetra.Thermography.IRAccess
 {
     using System;
+    using System.Drawing;
 
     /// <summary>
     /// An alarm threshold stored as a temperature range; which ends matter depends on AlarmRange.
@@ -9,6 +10,8 @@ namespace Selmetra.Thermography.SmartView.Components
     {
         private bool enabled;
         private ColorAlarmRangeSelection alarmRange;
+        private ColorAlarmMode alarmMode;
+        private Color isothermColor;
         private TemperatureRange temperatureRange;
         public event EventHandler TemperatureAlarmChanged;
 
@@ -56,7 +59,59 @@ namespace Selmetra.Thermography.SmartView.Components
                 // Copies values, not the range object, so the clone keeps its own event wiring.
                 c.temperatureRange.CopyFrom(this.temperatureRange);
                 c.AlarmRange = this.AlarmRange;
+                c.AlarmMode = this.AlarmMode;
+                c.IsothermColor = this.IsothermColor;
                 return c;
+            }
+        }
+
+        /// <summary>
+        /// Copies the values into this alarm, keeping its own range object and event wiring.
+        /// </summary>
+        public void CopyFrom(TemperatureAlarm a)
+        {
+            this.Enabled = a.Enabled;
+            this.AlarmMode = a.AlarmMode;
+            this.IsothermColor = a.IsothermColor;
+            this.AlarmRange = a.AlarmRange;
+            this.temperatureRange.CopyFrom(a.temperatureRange);
+        }
+
+        public ColorAlarmMode AlarmMode
+        {
+            get
+            {
+                return this.alarmMode;
+            }
+            set
+            {
+                if (this.alarmMode != value)
+                {
+                    this.alarmMode = value;
+                    if (this.TemperatureAlarmChanged != null)
+                    {
+                        this.TemperatureAlarmChanged(this, new EventArgs());
+                    }
+                }
+            }
+        }
+
+        public Color IsothermColor
+        {
+            get
+            {
+                return this.isothermColor;
+            }
+            set
+            {
+                if (this.isothermColor != value)
+                {
+                    this.isothermColor = value;
+                    if (this.TemperatureAlarmChanged != null)
+                    {
+                        this.TemperatureAlarmChanged(this, new EventArgs());
+                    }
+                }
             }
         }
 
@@ -156,21 +211,6 @@ namespace Selmetra.Thermography.SmartView.Components
                     this.TemperatureAlarmChanged(this, new EventArgs());
                 }
             }
-        }
-
-        public enum ColorAlarmMode
-        {
-            Disabled,
-            Isotherm,
-            ColorAlarm
-        }
-
-        public enum ColorAlarmRangeSelection
-        {
-            AlarmAboveThreshold,
-            AlarmBelowThreshold,
-            AlarmInsideRange,
-            AlarmOutsideRange
         }
     }
 }

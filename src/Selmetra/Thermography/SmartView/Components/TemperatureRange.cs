@@ -1,6 +1,6 @@
-namespace Selmetra.Thermography.SmartView.Components
+namespace Selmetra.Thermography.IRAccess
 {
-    using Selmetra.Thermography.SmartView.Base.Language;
+    using Selmetra.Thermography.IRAccess.Language;
     using System;
 
     /// <summary>

@@ -1,4 +1,4 @@
-namespace Selmetra.Thermography.SmartView.Components
+namespace Selmetra.Thermography.IRAccess
 {
     using System;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Selmetra.Thermography.SmartView.Components
+namespace Selmetra.Thermography.IRAccess
 {
     /// <summary>
     /// Enumerates the supported temperature units.
@@ -20,7 +20,19 @@ namespace Selmetra.Thermography.SmartView.Components
         /// <summary>
         /// Kelvin.
         /// </summary>
-        Kelvin
+        Kelvin,
+        /// <summary>
+        /// No unit (a value shown without one).
+        /// </summary>
+        None,
+        /// <summary>
+        /// Unit not known.
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// The unit of the palette's level and span.
+        /// </summary>
+        LEVEL_SPAN
     };
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using ProfileCtrl;
+using static Selmetra.Thermography.SmartView.Components.ProfileCtrl;
 using Selmetra.Thermography.IRAccess;
 using System.Collections.Generic;
 using System.Linq;

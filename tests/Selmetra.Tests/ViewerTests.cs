@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Selmetra.Thermography.IRAccess;
+using Selmetra.Thermography.SmartView.Components;
+using Selmetra.Viewer;
+using Xunit;
+
+namespace Selmetra.Tests
+{
+    /// <summary>
+    /// The viewer's host image (examples/Selmetra.Viewer) handed to the library's controls.
+    /// </summary>
+    public class ViewerTests
+    {
+        // Coldest pixel (0,0) = 10, hottest (3,3) = 40.
+        private const string Grid = "10 11 12 13\n14 15 16 17\n18 19 20 21\n30 31 32 40\n";
+
+        private static GridImage Load()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, Grid);
+            GridImage image = new GridImage(path);
+            File.Delete(path);
+            return image;
+        }
+
+        private static T Child<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static MarkerRectangle Rectangle(GridImage image)
+        {
+            // Pixels x 1..2, y 1..2 of the 4 x 4 grid: 15, 16, 19, 20.
+            return new MarkerRectangle(image.AccurateRange, image.ApproximateRange, image.CalculationsRange, TemperatureUnit.Celsius,
+                new RectangleF(1, 1, 1.6f, 1.6f), new RectangleF(0.25f, 0.25f, 0.4f, 0.4f));
+        }
+
+        [Fact]
+        public void RectangleMarkerGetsTheGridsReadingsAndTheTableShowsThem()
+        {
+            GridImage image = Load();
+            MarkerDataCtrl table = new MarkerDataCtrl();
+            table.TemperatureUnit = TemperatureUnit.Celsius;
+            table.MarkersInterface = image;
+
+            MarkerRectangle marker = Rectangle(image);
+            image.AddMarker(marker);
+
+            Assert.Equal(15, marker.TempRange.Min.Celsius, 6);
+            Assert.Equal(20, marker.TempRange.Max.Celsius, 6);
+            Assert.Equal(17.5, marker.AverageTemp.Celsius, 6);
+            ListViewItem row = ((ListView)table.Controls[0]).Items.Cast<ListViewItem>().Single();
+            Assert.Same(marker, row.Tag);
+            Assert.Equal(marker.TempRange.Min.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[3].Text);
+            Assert.Equal(marker.AverageTemp.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[4].Text);
+            Assert.Equal(marker.TempRange.Max.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[5].Text);
+        }
+
+        [Fact]
+        public void HotAndColdMarkersLandOnTheHottestAndColdestPixels()
+        {
+            GridImage image = Load();
+            MarkersCtrl markersCtrl = new MarkersCtrl();
+            markersCtrl.MarkersInterface = image;
+
+            Child<CheckBox>(markersCtrl, "showHotPointCheckBox").Checked = true;
+            Child<CheckBox>(markersCtrl, "showColdPointCheckBox").Checked = true;
+
+            MarkerHot hot = image.Markers.OfType<MarkerHot>().Single();
+            MarkerCold cold = image.Markers.OfType<MarkerCold>().Single();
+            Size size;
+            Assert.Equal(new Point(3, 3), image.GetAllSensorPoints(hot, out size).Single());
+            Assert.Equal(new Point(0, 0), image.GetAllSensorPoints(cold, out size).Single());
+            Assert.Equal(40, hot.AverageTemp.Celsius, 6);
+            Assert.Equal(10, cold.AverageTemp.Celsius, 6);
+        }
+
+        [Fact]
+        public void PaletteScaleAndImageColoursFollowAChangedSpan()
+        {
+            GridImage image = Load();
+            TemperatureCtrl maxCtrl = new TemperatureCtrl();
+            maxCtrl.TemperatureUnit = TemperatureUnit.Celsius;
+            maxCtrl.TemperatureLimits = image.PaletteLimits;
+            maxCtrl.Temperature = image.Palette.Range.Max;
+            Color hottest = image.GetColorFromTemp(image.TempRange.Max);
+            Bitmap scaleBefore = (Bitmap)image.GetPaletteScaleImage(TemperatureUnit.Celsius);
+            Assert.NotEqual(hottest, ((Bitmap)image.MainImage).GetPixel(1, 1));
+
+            // The pointer's spin box sets the palette maximum to pixel (1,1)'s 15 °C.
+            ((NumericUpDown)maxCtrl.Controls[0]).Value = 15;
+
+            Assert.Equal(15, image.Palette.Range.Max.Celsius, 6);
+            Assert.Equal(hottest, ((Bitmap)image.MainImage).GetPixel(1, 1));
+            Bitmap scaleAfter = (Bitmap)image.GetPaletteScaleImage(TemperatureUnit.Celsius);
+            bool differs = false;
+            for (int y = 0; y < scaleAfter.Height && !differs; y++)
+                for (int x = 0; x < scaleAfter.Width && !differs; x++)
+                    differs = scaleAfter.GetPixel(x, y) != scaleBefore.GetPixel(x, y);
+            Assert.True(differs);
+        }
+
+        [Fact]
+        public void EmissivityEditReachesTheMarkers()
+        {
+            GridImage image = Load();
+            EmissivityCtrl emissivityCtrl = new EmissivityCtrl();
+            emissivityCtrl.TemperatureUnit = TemperatureUnit.Celsius;
+            emissivityCtrl.EmissivityInterface = image;
+            MarkerRectangle marker = Rectangle(image);
+            image.AddMarker(marker);
+
+            Child<NumericUpDown>(emissivityCtrl, "emissivitySpinCtrl").Value = 0.80m;
+
+            Assert.Equal(0.80m, image.Emissivity.Value);
+            Assert.Equal(0.80m, marker.Emissivity.Value);
+            // Below the 20 °C background a grey body is colder than its apparent 15 °C.
+            Assert.True(marker.TempRange.Min.Celsius < 15);
+            Assert.Equal(image.GetTemperature(0, 1, 1).Celsius, marker.TempRange.Min.Celsius, 6);
+        }
+
+        [Fact]
+        public void TypedEmissivityAboveTheRangeIsClippedToOne()
+        {
+            GridImage image = Load();
+            EmissivityCtrl emissivityCtrl = new EmissivityCtrl();
+            emissivityCtrl.EmissivityInterface = image;
+            image.Emissivity.Value = 0.90m;
+            NumericUpDown spin = Child<NumericUpDown>(emissivityCtrl, "emissivitySpinCtrl");
+
+            spin.Text = "1.5";
+            decimal shown = spin.Value;
+
+            Assert.Equal(1.00m, shown);
+            Assert.Equal(1.00m, image.Emissivity.Value);
+        }
+
+        [Fact]
+        public void LineProfileCarriesTheGridsValues()
+        {
+            GridImage image = Load();
+            // Row 1 from x = 0 to x = 3.
+            MarkerLine line = new MarkerLine(image.AccurateRange, image.ApproximateRange, image.CalculationsRange, TemperatureUnit.Celsius,
+                new RectangleF(0, 1, 3, 0), new RectangleF(0.1f, 0.3f, 0.8f, 0f));
+            image.AddMarker(line);
+
+            Size size;
+            List<SensorTemperaturePoint> profile = (List<SensorTemperaturePoint>)image.GetAllSensorTemperatures(0, line, out size);
+
+            Assert.Equal(new double[] { 14, 15, 16, 17 }, profile.OrderBy(p => p.X).Select(p => Math.Round(p.TemperatureValue.Celsius, 6)));
+            Assert.Equal(14, line.TempRange.Min.Celsius, 6);
+            Assert.Equal(17, line.TempRange.Max.Celsius, 6);
+        }
+
+        [Fact]
+        public void HistogramCountsTheGridsPixels()
+        {
+            GridImage image = Load();
+
+            double[] values = image.GetValues(0, TemperatureUnit.Celsius);
+
+            Assert.Equal(Grid.Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(double.Parse), values.Select(v => Math.Round(v, 6)));
+        }
+    }
+}
