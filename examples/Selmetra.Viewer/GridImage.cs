@@ -13,7 +13,7 @@ namespace Selmetra.Viewer
     /// The host's image: a temperature grid (°C, one row a line) read from a text file, offered to
     /// the library's controls through the interfaces they are handed.
     /// </summary>
-    public class GridImage : IsiImage, IRadiometric, IMarkers, IRadiometricPalette, IHistogram, IImageInfo, IEmissivity
+    public partial class GridImage : IsiImage, IRadiometric, IMarkers, IRadiometricPalette, IHistogram, IImageInfo, IEmissivity
     {
         private readonly string fileName;
         // One grid a frame, [row, column] in °C as read from the file.
@@ -53,10 +53,10 @@ namespace Selmetra.Viewer
         public GridImage(string fileName)
         {
             this.fileName = fileName;
-            frames.Add(ReadGrid(File.ReadAllLines(fileName)));
+            ReadFrames(File.ReadAllLines(fileName));
             height = frames[0].GetLength(0);
             width = frames[0].GetLength(1);
-            ImageType = ImageTypes.RADIOMETRIC_IMAGE;
+            ImageType = frames.Count > 1 ? ImageTypes.MeasureIR : ImageTypes.RADIOMETRIC_IMAGE;
 
             Calculate();
             // Calibration range: the grid's own bounds in whole degrees, 10 °C wider on each side.

@@ -9,7 +9,7 @@ namespace Selmetra.Viewer
     /// <summary>
     /// One window that hands the grid image to the library's controls.
     /// </summary>
-    public class ViewerForm : Form
+    public partial class ViewerForm : Form
     {
         public readonly IsiImageCtrl ImageCtrl = new IsiImageCtrl();
         public readonly PaletteScaleCtrl PaletteScale = new PaletteScaleCtrl();
@@ -88,6 +88,7 @@ namespace Selmetra.Viewer
             ImageComments.ImageInfo = image;
 
             Controls.AddRange(new Control[] { ImageCtrl, MaxCtrl, MinCtrl, PaletteScale, MarkersCtrl, EmissivityCtrl, MarkerData, Profile, info });
+            AddJobs();
         }
     }
 }

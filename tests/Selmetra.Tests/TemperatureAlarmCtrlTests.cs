@@ -24,8 +24,9 @@ namespace Selmetra.Tests
             using (TemperatureAlarmCtrl ctrl = new TemperatureAlarmCtrl())
             {
                 ctrl.TemperatureUnit = TemperatureUnit.Fahrenheit;
-                ctrl.Limits = new TemperatureRange(TemperatureUnit.Celsius, -20, 120);
+                // In FusionCtrl's order: the alarm first, then limits that leave out the boxes' initial 0.
                 ctrl.TemperatureAlarm = alarm;
+                ctrl.Limits = new TemperatureRange(TemperatureUnit.Celsius, 10, 120);
                 TemperatureUpDown cold = Child<TemperatureUpDown>(ctrl, "coldLimitUpDown");
                 Assert.False(cold.Enabled);              // alarm off
 
@@ -40,6 +41,7 @@ namespace Selmetra.Tests
 
                 // Shown and edited in Fahrenheit: 68 F is 20 C, 77 F is 25 C; the limits bound it.
                 Assert.Equal(68m, cold.Value);
+                Assert.Equal(20.0, alarm.MinThreshold.Celsius, 6);
                 Assert.Equal(248m, cold.Maximum);
                 cold.Value = 77m;
                 Assert.Equal(25.0, alarm.MinThreshold.Celsius, 6);

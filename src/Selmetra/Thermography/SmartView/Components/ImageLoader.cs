@@ -163,11 +163,47 @@ namespace Selmetra.Thermography.SmartView.Components
 		}
 
 		/// <summary>
+		/// The reference image controls hand on file names in upper case, as a file system that
+		/// ignores case finds them; where the file system does not, each part of the path is
+		/// matched without regard to case. A name that matches nothing is returned as it is.
+		/// </summary>
+		private static string FindFile(string fileName)
+		{
+			if (File.Exists(fileName))
+			{
+				return fileName;
+			}
+			string fullName = Path.GetFullPath(fileName);
+			string path = Path.GetPathRoot(fullName);
+			foreach (string part in fullName.Substring(path.Length).Split(Path.DirectorySeparatorChar))
+			{
+				string match = null;
+				if (Directory.Exists(path))
+				{
+					foreach (string entry in Directory.GetFileSystemEntries(path))
+					{
+						if (String.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase))
+						{
+							match = entry;
+							break;
+						}
+					}
+				}
+				if (match == null)
+				{
+					return fileName;
+				}
+				path = match;
+			}
+			return path;
+		}
+
+		/// <summary>
 		/// Reads the whole picture into memory, so the file is not kept open.
 		/// </summary>
 		private static Bitmap ReadPicture(string fileName)
 		{
-			using (FileStream stream = File.OpenRead(fileName))
+			using (FileStream stream = File.OpenRead(FindFile(fileName)))
 			{
 				try
 				{

@@ -16,6 +16,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		private Temperature temperature = null;
 		private TemperatureRange limits = null;
 		private TemperatureUnit unit = TemperatureUnit.Celsius;
+		private bool settingBounds = false;
 		#endregion  Members
 
 		#region Accessors
@@ -165,7 +166,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		#region Event Handlers
 		private void TemperatureUpDown_ValueChanged(object sender, System.EventArgs e)
 		{
-			if (IsReadyForEditing)
+			if (IsReadyForEditing && !settingBounds)
 			{
 				// Writes the edited value back in the display unit; the target then raises
 				// TemperatureChanged, which calls UpdateValue again.
@@ -181,6 +182,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		private void Limits_Changed(object sender, EventArgs e)
 		{
 			UpdateMinMax();
+			UpdateValue();
 		}
 		#endregion  Event Handlers
 
@@ -218,8 +220,11 @@ namespace Selmetra.Thermography.SmartView.Components
 			{
 				// Limits are converted into the display unit, so changing TemperatureUnit rebuilds
 				// the bounds as well as the value.
+				// New bounds can clamp Value; that clamp is no edit, so it is not written to the target.
+				settingBounds = true;
 				Minimum = (decimal)Limits.Min.GetAs(unit);
 				Maximum = (decimal)Limits.Max.GetAs(unit);
+				settingBounds = false;
 			}
 		}
 
