@@ -26,7 +26,8 @@ namespace Selmetra.Thermography.IRAccess
         public ISelmetraWirelessMeterData MeterData { get; set; }
     }
 
-    /// <summary>A movie; its frame map has one entry per frame.</summary>
+    /// <summary>A movie; its frame map has one entry per frame after the first, so that ProfileCtrl, which
+    /// allots the map's length plus one trend values, gets one value per frame.</summary>
     public class IRMovie : IRLoadable, IRImageCommonAttributes
     {
         private FrameMapEntry[] frameMap = new FrameMapEntry[0];
@@ -38,8 +39,8 @@ namespace Selmetra.Thermography.IRAccess
 
         public IRMovie(int frameCount) : this()
         {
-            this.frameMap = new FrameMapEntry[frameCount];
-            for (int i = 0; i < frameCount; i++)
+            this.frameMap = new FrameMapEntry[frameCount - 1];
+            for (int i = 0; i < frameCount - 1; i++)
             {
                 this.frameMap[i] = new FrameMapEntry();
             }

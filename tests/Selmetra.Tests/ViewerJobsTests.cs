@@ -298,6 +298,7 @@ namespace Selmetra.Tests
                 });
 
                 NSeries series = Child<NChartControl>(form.Profile, "profileChartControl").Charts[0].Series.Single();
+                Assert.Equal(3, series.Values.Count);
                 for (int frame = 0; frame < 3; frame++)
                 {
                     Assert.Equal(average + 10 * frame, series.Values[frame], 3);
