@@ -5,6 +5,9 @@ using System.Xml;
 using ElneLor.Components;
 using Xunit;
 
+// Both test classes host the web example in-process; two ASP.NET hosts started at once in one process fail under Mono.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ElneLor.Tests {
   public class ComponentsTests {
 

@@ -94,10 +94,10 @@ namespace Selmetra.Thermography.SmartView.Components
 
     private IEmissivity _emissivityInterface ;
 
-    private Selmetra.Thermography.IRAccess.TemperatureUnit unit; 
+    private TemperatureUnit unit; 
 
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public Selmetra.Thermography.IRAccess.TemperatureUnit TemperatureUnit
+    public TemperatureUnit TemperatureUnit
     {
       get
       {
@@ -119,7 +119,7 @@ namespace Selmetra.Thermography.SmartView.Components
       }
     }
     
-    private Selmetra.Thermography.IRAccess.TemperatureRange BackgroundTempLimits
+    private TemperatureRange BackgroundTempLimits
     { 
       get 
       {

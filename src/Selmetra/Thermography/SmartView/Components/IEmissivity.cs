@@ -12,12 +12,12 @@ namespace Selmetra.Thermography.SmartView.Components
 
         Emissivity Emissivity { get; }
 
-        IRAccess.Temperature BackgroundTemp { get; }
+        Temperature BackgroundTemp { get; }
 
         /// <summary>
         /// Bounds that BackgroundTemp is kept within.
         /// </summary>
-        IRAccess.TemperatureRange BackgroundTempLimits { get; }
+        TemperatureRange BackgroundTempLimits { get; }
 
         Transmission Transmission { get; }
 

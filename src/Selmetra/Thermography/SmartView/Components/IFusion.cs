@@ -32,8 +32,8 @@ namespace Selmetra.Thermography.SmartView.Components
 		void ResetImageOffset();
 		Rectangle ImageOffsetLimits {get;}
 		
-		IRAccess.TemperatureAlarm ColorAlarm{get;}
-		IRAccess.TemperatureRange AlarmLimits {get;}
+		TemperatureAlarm ColorAlarm{get;}
+		TemperatureRange AlarmLimits {get;}
 		
 		Image GetViewSettingsImage();
 		Image GetViewSettingsImage(Size size);

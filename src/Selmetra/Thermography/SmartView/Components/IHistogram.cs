@@ -38,7 +38,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		event System.EventHandler HistogramValuesChanged;
 		bool SupportsHistogram {get;}
 		XAxisRangeMode XAxisRangeMode {get; set;}
-		IRAccess.TemperatureRange XAxisRange {get; set;}
+		TemperatureRange XAxisRange {get; set;}
 		BinCountMode BinCountMode {get; set;}
 		int BinCount {get; set;}
 		bool ShowXAxis {get; set;}
@@ -60,16 +60,16 @@ namespace Selmetra.Thermography.SmartView.Components
 		Color BarBorderColor {get; set;}
 		Color BackColor {get; set;}
 
-		IRAccess.TemperatureRange CalRange {get;}
-		IRAccess.TemperatureRange DisplayRange {get;}
-		IRAccess.TemperatureRange TempRange {get;}
+		TemperatureRange CalRange {get;}
+		TemperatureRange DisplayRange {get;}
+		TemperatureRange TempRange {get;}
 		IRadiometricPalette Palette {get;}
 		
 		/// <summary>
 		/// One entry per bin, with temperatures given in the requested unit.
 		/// </summary>
-		double[] GetValues(int frameIndex, IRAccess.TemperatureUnit unit);
-		Image GetHistogramImage(int frameIndex, IRAccess.TemperatureUnit unit);
-		Image GetHistogramImage(int frameIndex, IRAccess.TemperatureUnit unit, Size size);
+		double[] GetValues(int frameIndex, TemperatureUnit unit);
+		Image GetHistogramImage(int frameIndex, TemperatureUnit unit);
+		Image GetHistogramImage(int frameIndex, TemperatureUnit unit, Size size);
 	}
 }

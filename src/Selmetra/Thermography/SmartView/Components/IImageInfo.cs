@@ -77,14 +77,14 @@ namespace Selmetra.Thermography.SmartView.Components
 		Emissivity Emissivity { get; }
 		string GetFormattedEmissivity();
 
-		IRAccess.Temperature BackgroundTemp { get; }
-		string GetFormattedBackgroundTemp(IRAccess.TemperatureUnit unit);
+		Temperature BackgroundTemp { get; }
+		string GetFormattedBackgroundTemp(TemperatureUnit unit);
 
-		IRAccess.TemperatureRange TempRange { get; }
-		string GetFormattedTempRange(IRAccess.TemperatureUnit unit);
+		TemperatureRange TempRange { get; }
+		string GetFormattedTempRange(TemperatureUnit unit);
 
-		IRAccess.Temperature AverageTemp { get; }
-		string GetFormattedAverageTemp(IRAccess.TemperatureUnit unit);
+		Temperature AverageTemp { get; }
+		string GetFormattedAverageTemp(TemperatureUnit unit);
 
 		string Model { get; }
 		/// <summary>
@@ -93,11 +93,11 @@ namespace Selmetra.Thermography.SmartView.Components
 		Size DisplayableIRSize { get; }
 		string Manufacturer { get; }
 
-		IRAccess.TemperatureRange CalRange { get; }
-		string GetFormattedCalRange(IRAccess.TemperatureUnit unit);
+		TemperatureRange CalRange { get; }
+		string GetFormattedCalRange(TemperatureUnit unit);
 
-		IRAccess.TemperatureRange DisplayRange { get; }
-		string GetFormattedDisplayRange(IRAccess.TemperatureUnit unit);
+		TemperatureRange DisplayRange { get; }
+		string GetFormattedDisplayRange(TemperatureUnit unit);
 
 		string CameraSerialNum { get; }
 		string LensDescription { get; }

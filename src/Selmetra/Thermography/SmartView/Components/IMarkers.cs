@@ -62,15 +62,15 @@ namespace Selmetra.Thermography.SmartView.Components
 		/// <summary>
 		/// Temperature units for the markers are given by displayUnits.
 		/// </summary>
-		void GetMarkers(IRAccess.TemperatureUnit displayUnits);
+		void GetMarkers(TemperatureUnit displayUnits);
 
-		IRAccess.TemperatureRange AccurateRange { get; }
+		TemperatureRange AccurateRange { get; }
 
-		IRAccess.TemperatureRange ApproximateRange { get; }		
+		TemperatureRange ApproximateRange { get; }		
 				
-		IRAccess.TemperatureRange CalculationsRange { get; }
+		TemperatureRange CalculationsRange { get; }
 
-		void SetTemperatureUnit(IRAccess.TemperatureUnit unit);
+		void SetTemperatureUnit(TemperatureUnit unit);
 
 		/// <summary>
 		/// sensorSize returns the size of the sensor grid that the points belong to.

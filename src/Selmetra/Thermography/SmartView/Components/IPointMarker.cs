@@ -8,12 +8,12 @@ namespace Selmetra.Thermography.SmartView.Components
 		string Name {get;}
 		string AnnotationText {get;}
 		string EmissivityDisplayString { get;}
-		string GetBackgroundTempDisplayString(IRAccess.TemperatureUnit unit);
+		string GetBackgroundTempDisplayString(TemperatureUnit unit);
 		/// <summary>
 		/// The overload without includeUnit lets the implementation decide on the unit suffix.
 		/// </summary>
-		string GetBackgroundTempDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
-		string GetTemperatureDisplayString(IRAccess.TemperatureUnit unit);
-		string GetTemperatureDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
+		string GetBackgroundTempDisplayString(TemperatureUnit unit, bool includeUnit);
+		string GetTemperatureDisplayString(TemperatureUnit unit);
+		string GetTemperatureDisplayString(TemperatureUnit unit, bool includeUnit);
 	}
 }

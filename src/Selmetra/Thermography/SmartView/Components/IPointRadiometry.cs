@@ -9,15 +9,15 @@ namespace Selmetra.Thermography.SmartView.Components
 	public interface IPointRadiometry
 	{
 		Point RadiometricPoint {get;}
-		IRAccess.Temperature Temperature { get; }
+		Temperature Temperature { get; }
 		/// <summary>
-		/// AccurateRange and ApproximateRange both come from the same IRAccess.TemperatureRange
+		/// AccurateRange and ApproximateRange both come from the same TemperatureRange
 		/// type.
 		/// </summary>
-		IRAccess.TemperatureRange AccurateRange { get; }
-		IRAccess.TemperatureRange ApproximateRange { get; }
+		TemperatureRange AccurateRange { get; }
+		TemperatureRange ApproximateRange { get; }
 		
-		IRAccess.TemperatureRange CalculationsRange { get; }
+		TemperatureRange CalculationsRange { get; }
 
 		event EventHandler RadiometryChanged;
 	}

@@ -10,18 +10,18 @@ namespace Selmetra.Thermography.SmartView.Components
 		string Name {get;}
 		string AnnotationText {get;}
 		string EmissivityDisplayString { get;}
-		string GetBackgroundTempDisplayString(IRAccess.TemperatureUnit unit);
-		string GetBackgroundTempDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
+		string GetBackgroundTempDisplayString(TemperatureUnit unit);
+		string GetBackgroundTempDisplayString(TemperatureUnit unit, bool includeUnit);
 
-		string GetMinTempDisplayString(IRAccess.TemperatureUnit unit);
-		string GetMinTempDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
-		string GetMaxTempDisplayString(IRAccess.TemperatureUnit unit);
-		string GetMaxTempDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
-		string GetAvgTempDisplayString(IRAccess.TemperatureUnit unit);
-		string GetAvgTempDisplayString(IRAccess.TemperatureUnit unit, bool includeUnit);
+		string GetMinTempDisplayString(TemperatureUnit unit);
+		string GetMinTempDisplayString(TemperatureUnit unit, bool includeUnit);
+		string GetMaxTempDisplayString(TemperatureUnit unit);
+		string GetMaxTempDisplayString(TemperatureUnit unit, bool includeUnit);
+		string GetAvgTempDisplayString(TemperatureUnit unit);
+		string GetAvgTempDisplayString(TemperatureUnit unit, bool includeUnit);
 		/// <summary>
 		/// Unlike the other getters here, this has no includeUnit overload.
 		/// </summary>
-		string StdevDisplayString(IRAccess.TemperatureUnit unit);
+		string StdevDisplayString(TemperatureUnit unit);
 	}
 }

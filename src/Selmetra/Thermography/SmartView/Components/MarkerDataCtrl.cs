@@ -797,17 +797,17 @@ namespace Selmetra.Thermography.SmartView.Components
         /// with no 32° offset. For example, 2.00 becomes 3.60. Kelvin and Celsius spreads are
         /// equal, so Kelvin is returned unchanged, and any other unit falls through unchanged too.
         /// </summary>
-        private double ConvertToDisplayUnits(double celsiusValue, Selmetra.Thermography.IRAccess.TemperatureUnit destUnit)
+        private double ConvertToDisplayUnits(double celsiusValue, TemperatureUnit destUnit)
         {
             double displayValue = celsiusValue;
 
             switch (destUnit)
             {
-                case Selmetra.Thermography.IRAccess.TemperatureUnit.Fahrenheit:
+                case TemperatureUnit.Fahrenheit:
                     displayValue = 9.0 * celsiusValue / 5.0;
                     break;
 
-                case Selmetra.Thermography.IRAccess.TemperatureUnit.Kelvin:
+                case TemperatureUnit.Kelvin:
                     displayValue = celsiusValue;
                     break;
             }

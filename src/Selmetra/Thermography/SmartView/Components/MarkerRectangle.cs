@@ -76,7 +76,7 @@ namespace Selmetra.Thermography.SmartView.Components
 			{
 				for (int x = RadiometricArea.Left; x < RadiometricArea.Right; x++)
 				{
-					Selmetra.Thermography.IRAccess.Temperature temp = ir.GetTemperature(frameIndex, x, y);
+					Temperature temp = ir.GetTemperature(frameIndex, x, y);
 					// Pixels with no temperature are skipped, so the result can hold fewer points
 					// than the area has pixels.
 					if(temp != null)

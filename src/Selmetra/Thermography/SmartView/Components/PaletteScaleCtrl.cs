@@ -87,7 +87,7 @@ namespace Selmetra.Thermography.SmartView.Components
 
 		#region Temperature units interface
 
-		private Selmetra.Thermography.IRAccess.TemperatureUnit unit;
+		private TemperatureUnit unit;
 
 		/// <summary>
 		/// Temperature unit in which to draw scale.

@@ -2172,10 +2172,10 @@ namespace Selmetra.Thermography.SmartView.Components {
             int columns = trendMarkerData[0].Length;
             for(int i = 0; i < columns; i++) {
                 double temp = trendMarkerData[markerStatisticIndex][i];
-                if(TemperatureUnit == IRAccess.TemperatureUnit.Fahrenheit) {
+                if(TemperatureUnit == TemperatureUnit.Fahrenheit) {
                     temp = temp * 9f / 5f + 32f;
                 }
-                else if(TemperatureUnit == IRAccess.TemperatureUnit.Kelvin) {
+                else if(TemperatureUnit == TemperatureUnit.Kelvin) {
                     temp = temp + 273.15f;
                 }
                 pointSeries.Values.Add(temp);

@@ -1,6 +1,5 @@
 namespace Selmetra.Thermography.SmartView.Components
 {
-    using Selmetra.Thermography.IRAccess;
     using System.Drawing;
 
     /// <summary>

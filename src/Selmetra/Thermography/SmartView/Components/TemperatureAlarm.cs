@@ -1,7 +1,9 @@
-namespace Selmetra.Thermography.IRAccess
+namespace Selmetra.Thermography.SmartView.Components
 {
     using System;
     using System.Drawing;
+
+    using Selmetra.Thermography.IRAccess;
 
     /// <summary>
     /// An alarm threshold stored as a temperature range; which ends matter depends on AlarmRange.

@@ -1,4 +1,4 @@
-namespace Selmetra.Thermography.IRAccess
+namespace Selmetra.Thermography.SmartView.Components
 {
     using Selmetra.Thermography.IRAccess.Language;
     using System;

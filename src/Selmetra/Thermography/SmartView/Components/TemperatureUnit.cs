@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Selmetra.Thermography.IRAccess
+namespace Selmetra.Thermography.SmartView.Components
 {
     /// <summary>
     /// Enumerates the supported temperature units.
