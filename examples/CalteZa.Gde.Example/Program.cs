@@ -52,6 +52,11 @@ namespace CalteZa.Gde.Example
         private static void SetValue(Component component, string name, string value)
         {
             Property property = component.DesignProperties.Find(p => p.Name == name);
+            if (property == null)
+            {
+                Console.WriteLine("  {0}: not in this descriptor", name);
+                return;
+            }
             try
             {
                 property.Value = value;

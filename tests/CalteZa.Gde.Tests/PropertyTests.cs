@@ -117,6 +117,17 @@ namespace CalteZa.Gde.Tests
             Property big = new Property(Property.PropType.DapLong, "big", "1000");
             Assert.Throws<OutOfBoundsException>(() => big.DapLongDelta = new DapLongFixed("20000000"));
             Assert.Equal("1000", big.Value);
+
+            Property negative = new Property(Property.PropType.DapShort, "trim", "1.5")
+            {
+                FixLO = new DapShortFixed("-4"), FixHI = new DapShortFixed("3.875")
+            };
+            Assert.Throws<OutOfBoundsException>(() => negative.DapShortDelta = new DapShortFixed("5"));
+            Assert.Throws<OutOfBoundsException>(() => small.DapShortDelta = new DapShortFixed("40"));
+            Assert.Equal("1.5", negative.Value);
+            big.FixLO = new DapLongFixed("-1000");
+            big.FixHI = new DapLongFixed("200000");
+            Assert.Throws<OutOfBoundsException>(() => big.DapLongDelta = new DapLongFixed("300000"));
         }
 
         [Fact]

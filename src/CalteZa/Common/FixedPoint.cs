@@ -47,7 +47,8 @@ namespace CalteZa.Common
         /// <summary>Width of the format in bits, sign included.</summary>
         protected abstract int Width { get; }
 
-        protected long Raw
+        /// <summary>The signed value in steps of 1/2^23, not wrapped to the format's width.</summary>
+        public long Raw
         {
             get { return raw; }
         }

@@ -704,12 +704,12 @@ namespace CalteZa.Gde
                 if (this.dapShortDelta <= new DapShortFixed(0) && this.Type != PropType.DapShort)
                     this.dapShortDelta = new DapShortFixed(1);
 
-                // Both limits are masked to their low 28 bits before the size test below.
-                int lowValue = Convert.ToInt32(FixLO.ToUInt() & 0x0FFFFFFFu);
-                int highValue = Convert.ToInt32(FixHI.ToUInt() & 0x0FFFFFFFu);
+                // The step and both limits are compared as signed values.
+                long lowValue = FixLO.Raw;
+                long highValue = FixHI.Raw;
                 // The message shows FixHI as the upper bound, although the test compares the step
                 // against the larger limit magnitude.
-                int delta = Convert.ToInt32(this.dapShortDelta.ToUInt());
+                long delta = this.dapShortDelta.Raw;
                 if (delta > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapShortDelta < new DapShortFixed(0))
                 {
                     throw new OutOfBoundsException(String.Format("{0}: Delta value not within the accepted range {1} to {2}", this.dapShortDelta, 0, this.FixHI));
@@ -731,10 +731,10 @@ namespace CalteZa.Gde
                 if (this.dapLongDelta <= new DapLongFixed(0L) && this.Type != PropType.DapLong)
                     this.dapLongDelta = new DapLongFixed(1L);
 
-                // Both limits are masked to their low 48 bits before the size test below.
-                long lowValue = Convert.ToInt64(FixLO.ToULong() & 0xFFFFFFFFFFFFUL);
-                long highValue = Convert.ToInt64(FixHI.ToULong() & 0xFFFFFFFFFFFFUL);
-                long delta = Convert.ToInt64(this.dapLongDelta.ToULong());
+                // The step and both limits are compared as signed values.
+                long lowValue = FixLO.Raw;
+                long highValue = FixHI.Raw;
+                long delta = this.dapLongDelta.Raw;
                 if (delta > Math.Max(Math.Abs(lowValue), Math.Abs(highValue)) || dapLongDelta < new DapLongFixed(0L))
                 {
                     throw new OutOfBoundsException(String.Format("{0}: Delta value not within the accepted range {1} to {2}", this.dapLongDelta, 0, this.FixHI));
