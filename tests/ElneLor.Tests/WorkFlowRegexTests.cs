@@ -57,11 +57,14 @@ namespace ElneLor.Tests {
       Assert.EndsWith("流水号<input name=\"DATA_4\" title=\"流水号\" datafld=\"RunId\" value=\"12\">", result);
       Assert.Equal("DATA_4", form.ProcessItem);
       Assert.Equal("<input type=\"hidden\" name=\"DATA_4_ORIGINAL\" value=\"7\">", form.HiddenItem);
+      Assert.Equal("备注<textarea name=\"DATA_5\" datafld=\"RunName\">请假-1</textarea>后",
+        Form("备注<textarea name=\"DATA_5\" datafld=\"RunName\">旧</textarea>后").GetHtmlAnalyze());
     }
 
     [Fact]
     public void ViewReplacesEachControlWithItsValue() {
       Assert.Equal("申请人张三事由病假&lt;3天类型病假流水号12", Form(Html).GetHtmlView());
+      Assert.Equal("金额元", Form("金额<input name=\"DATA_9\" title=\"金额\">元").GetHtmlView());
     }
 
     [Fact]

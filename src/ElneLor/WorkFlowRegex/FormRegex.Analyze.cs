@@ -58,7 +58,7 @@ namespace ElneLor.WorkFlowRegex {
         if (control.ControlType == ControlType.ListView) {
           return ListViewTable(control);
         }
-        return HttpUtility.HtmlEncode(DisplayText(control)).Replace("\n", "<br>");
+        return HttpUtility.HtmlEncode(DisplayText(control) ?? "").Replace("\n", "<br>");
       });
     }
 
@@ -181,6 +181,9 @@ namespace ElneLor.WorkFlowRegex {
         return control.Tag;
       }
       Match start = FormControl.elementRegex.Match(control.Tag);
+      if (control.ControlType == ControlType.MacroInput && start.Groups[1].Value.Equals("textarea", StringComparison.OrdinalIgnoreCase)) {
+        return start.Value + ">" + HttpUtility.HtmlEncode(control.SetValue) + "</textarea>";
+      }
       if (control.ControlType == ControlType.MacroInput) {
         string attributes = FormControl.attributeRegex.Replace(start.Groups[2].Value, delegate(Match attribute) {
           return attribute.Groups[1].Value.Equals("value", StringComparison.OrdinalIgnoreCase) ? "" : attribute.Value;

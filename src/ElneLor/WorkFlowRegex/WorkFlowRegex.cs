@@ -22,6 +22,26 @@ namespace ElneLor.WorkFlowRegex
         /// </summary>
         public string Expression;
     }
+    #region StringCompareMethod
+    /// <summary>
+    ///   Specifies the method (binary / text) to be used when comparing strings.
+    /// </summary>
+    /// <remarks>
+    ///   This enum is ported from the Visual Basic constant of the same name.
+    ///   In VB.NET, this constant is used as a parameter to the String.StrComp method.
+    /// </remarks>
+    public enum StringCompareMethod
+    {
+        /// <summary>
+        ///   Perform a binary comparison
+        /// </summary>
+        Binary,
+        /// <summary>
+        ///   Perform a textual comparison
+        /// </summary>
+        Text
+    }
+    #endregion
     #region ControlType
     /// <summary>
     ///   Specifies the type of the control
