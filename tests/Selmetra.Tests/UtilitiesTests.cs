@@ -41,6 +41,11 @@ namespace Selmetra.Tests
             Assert.Equal(10, c.Min);
             Assert.Equal(10, c.Avg);
             Assert.Equal(0, c.Stdev);
+            // Ten equal values whose variance rounds below zero.
+            c.ResetData();
+            for (int i = 0; i < 10; i++)
+                c.AddDatum(80.1);
+            Assert.Equal(0, c.Stdev);
         }
 
         [Fact]

@@ -168,6 +168,26 @@ namespace Selmetra.Tests
             saved.Xml = File.ReadAllText(path, Encoding.Unicode);
             Assert.Equal(new[] { "Sunny", "Cloudy" }, saved["Weather"].AnnotationItems.Select(i => i.Text));
             Assert.Equal(new[] { false, true }, saved["Weather"].AnnotationItems.Select(i => i.IsChecked));
+
+            // Tools > Annotations... with no stored size (Mono reads it as empty) opens the editor
+            // at the helper's 800 x 600.
+            FormSettings fresh = new FormSettings();
+            fresh.Size = Size.Empty;
+            fresh.Save();
+            Size editorSize = Size.Empty;
+            ViewerForm viewer = Show(WriteGrid(4, 1));
+            ToolStripMenuItem tools = (ToolStripMenuItem)viewer.JobsMenu.Items[1];
+            Answering(tools.DropDownItems[0].PerformClick, editor => { editorSize = editor.Size; editor.BeginInvoke((Action)editor.Close); });
+            viewer.Close();
+            Assert.Equal(new Size(800, 600), editorSize);
+
+            // A marker's property dialog keeps its OK button inside its button bar.
+            using (MarkerShapeProperties properties = new MarkerShapeProperties())
+            {
+                properties.Show();
+                Button ok = Child<Button>(properties, "okButton");
+                Assert.True(ok.Top >= 0 && ok.Bottom <= ok.Parent.Height);
+            }
         }
 
         [Fact]

@@ -122,6 +122,10 @@ namespace Selmetra.Tests
             // Below the 20 °C background a grey body is colder than its apparent 15 °C.
             Assert.True(marker.TempRange.Min.Celsius < 15);
             Assert.Equal(image.GetTemperature(0, 1, 1).Celsius, marker.TempRange.Min.Celsius, 6);
+
+            // The marker's own emissivity, as its property dialog sets it, gives its readings.
+            marker.Emissivity.Value = 0.50m;
+            Assert.Equal(image.GetTemperature(0, 1, 1, 0.50, 20).Celsius, marker.TempRange.Min.Celsius, 6);
         }
 
         [Fact]

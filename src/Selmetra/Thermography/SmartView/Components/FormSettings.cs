@@ -52,9 +52,9 @@ namespace Selmetra.Thermography.SmartView.Components
                 try
                 {
                     Object size = this["Size"];
-                    if (size != null)
+                    if (size != null && !((Size)size).IsEmpty)
                         return ((Size)size);
-                    // A missing value falls back to 800×600.
+                    // A missing or empty value falls back to 800×600.
                     return new Size(800, 600);
                 }
                 catch

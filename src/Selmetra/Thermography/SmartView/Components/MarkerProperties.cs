@@ -339,6 +339,9 @@ namespace Selmetra.Thermography.SmartView.Components
 			this.buttonsPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.buttonsPanel.Location = new System.Drawing.Point(0, 321);
 			this.buttonsPanel.Margin = new System.Windows.Forms.Padding(3, 4, 3, 3);
+			// Mono sizes an AutoSize panel to its children and ignores GrowOnly, which would
+			// leave the buttons, anchored right only, on a panel 0 pixels high.
+			this.buttonsPanel.MinimumSize = new System.Drawing.Size(0, 30);
 			this.buttonsPanel.Name = "buttonsPanel";
 			this.buttonsPanel.Size = new System.Drawing.Size(279, 30);
 			this.buttonsPanel.TabIndex = 1;

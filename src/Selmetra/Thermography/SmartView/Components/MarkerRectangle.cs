@@ -62,7 +62,7 @@ namespace Selmetra.Thermography.SmartView.Components
 			{
 				for (int x = RadiometricArea.Left; x < RadiometricArea.Right; x++)
 				{
-					temps.Add(ir.GetTemperature(frameIndex, x, y));
+					temps.Add(ir.GetTemperature(frameIndex, x, y, (double)Emissivity.Value, BackgroundTemp.Celsius));
 				}
 			}
 			return temps;
@@ -76,7 +76,7 @@ namespace Selmetra.Thermography.SmartView.Components
 			{
 				for (int x = RadiometricArea.Left; x < RadiometricArea.Right; x++)
 				{
-					Temperature temp = ir.GetTemperature(frameIndex, x, y);
+					Temperature temp = ir.GetTemperature(frameIndex, x, y, (double)Emissivity.Value, BackgroundTemp.Celsius);
 					// Pixels with no temperature are skipped, so the result can hold fewer points
 					// than the area has pixels.
 					if(temp != null)

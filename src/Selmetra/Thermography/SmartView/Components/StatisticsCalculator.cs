@@ -65,8 +65,8 @@ namespace Selmetra.Thermography.SmartView.Components
 				if(n > 1)
 				{
 					// Sample deviation, n-1 in the denominator; for 2 and 4, (2*20 - 36)/2 = 2, so
-					// about 1.414.
-					return Math.Sqrt((n*sumX2 - sumX*sumX)/(n*(n-1)));					
+					// about 1.414. A variance below zero is rounding of equal values.
+					return Math.Sqrt(Math.Max(0, (n*sumX2 - sumX*sumX)/(n*(n-1))));					
 				}
 				else
 				{
