@@ -59,9 +59,17 @@ namespace Selmetra.Viewer
             ImageType = frames.Count > 1 ? ImageTypes.MeasureIR : ImageTypes.RADIOMETRIC_IMAGE;
 
             Calculate();
-            // Calibration range: the grid's own bounds in whole degrees, 10 °C wider on each side.
-            calRange = new TemperatureRange(TemperatureUnit.Celsius,
-                Math.Floor(tempRange.Min.Celsius) - 10, Math.Ceiling(tempRange.Max.Celsius) + 10);
+            // Calibration range: the bounds of all frames in whole degrees, 10 °C wider on each side.
+            double low = double.MaxValue, high = double.MinValue;
+            foreach (double[,] frame in frames)
+            {
+                foreach (double t in frame)
+                {
+                    low = Math.Min(low, t);
+                    high = Math.Max(high, t);
+                }
+            }
+            calRange = new TemperatureRange(TemperatureUnit.Celsius, Math.Floor(low) - 10, Math.Ceiling(high) + 10);
 
             PaletteColorScheme iron = new PaletteColorScheme();
             iron.title = "Iron";
@@ -383,7 +391,7 @@ namespace Selmetra.Viewer
         public bool UltraContrastRequired { get { return false; } }
         public bool SupportsAlphaBlendingAdjustment { get { return false; } }
         public bool SupportsLevelSpan { get { return true; } }
-        public bool SupportsColorAlarm { get { return false; } }
+        public bool SupportsColorAlarm { get { return true; } }
         public PaletteSaturationType AllowedSaturationColorTypes { get { return PaletteSaturationType.None; } }
         public bool IsFixedImage { get; set; }
         public Dictionary<int, PaletteColorScheme> AllowedColorSchemes { get { return colorSchemes; } }
@@ -615,12 +623,12 @@ namespace Selmetra.Viewer
         }
 
         /// <summary>
-        /// The grid pixels under a marker: a point's pixel, the pixels along a line, and for the
-        /// other shapes the pixels the marker itself reports.
+        /// The grid pixels under a marker: a point's pixel, the pixels along a line, the cells inside
+        /// an ellipse or polygon, and for rectangles the pixels the marker itself reports.
         /// </summary>
         public IEnumerable<SensorTemperaturePoint> GetAllSensorTemperatures(int frameIndex, MarkerRadiometric marker, out Size sensorSize)
         {
-            if (marker is MarkerPoint || marker is MarkerLine)
+            if (marker is MarkerPoint || marker is MarkerLine || marker is MarkerEllipse || marker is MarkerPolygon)
             {
                 List<SensorTemperaturePoint> points = new List<SensorTemperaturePoint>();
                 double emiss = (double)marker.Emissivity.Value, bg = marker.BackgroundTemp.Celsius;
@@ -654,7 +662,48 @@ namespace Selmetra.Viewer
                 Point p = new Point((int)(rel.X * width), (int)(rel.Y * height));
                 return RadiometricArea.Contains(p) ? new List<Point> { p } : new List<Point>();
             }
+            if (marker is MarkerEllipse || marker is MarkerPolygon)
+            {
+                return CellsInside(marker);
+            }
             return marker.GetAllSensorPoints(out sensorSize);
+        }
+
+        /// <summary>
+        /// The grid cells whose centre lies inside an ellipse, or inside a polygon (even-odd rule).
+        /// </summary>
+        private List<Point> CellsInside(MarkerRadiometric marker)
+        {
+            MarkerPolygon polygon = marker as MarkerPolygon;
+            List<PointF> corners = new List<PointF>();
+            if (polygon != null)
+            {
+                foreach (PointF corner in polygon.Points)
+                {
+                    corners.Add(new PointF(corner.X * width, corner.Y * height));
+                }
+            }
+            RectangleF rel = marker.Location.LocationRel;
+            double a = rel.Width * width / 2, b = rel.Height * height / 2, cx = rel.X * width + a, cy = rel.Y * height + b;
+            List<Point> cells = new List<Point>();
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    double px = x + 0.5, py = y + 0.5;
+                    bool inside = polygon == null && a > 0 && b > 0 && Math.Pow((px - cx) / a, 2) + Math.Pow((py - cy) / b, 2) <= 1;
+                    for (int i = 0, j = corners.Count - 1; i < corners.Count; j = i++)
+                    {
+                        PointF p = corners[i], q = corners[j];
+                        if ((p.Y > py) != (q.Y > py) && px < (q.X - p.X) * (py - p.Y) / (q.Y - p.Y) + p.X)
+                        {
+                            inside = !inside;
+                        }
+                    }
+                    if (inside) cells.Add(new Point(x, y));
+                }
+            }
+            return cells;
         }
 
         public float[][] GetAllSensorTemperatureValues(int frameIndex, MarkerRadiometric marker, TemperatureUnit units, out Size sensorSize)
@@ -678,6 +727,8 @@ namespace Selmetra.Viewer
         #region Histogram
 
         public bool SupportsHistogram { get { return true; } }
+        // ProfileCtrl offers the Surface graph over the grid's values.
+        public override bool Supports3DGraph { get { return true; } }
         public XAxisRangeMode XAxisRangeMode { get; set; }
         public TemperatureRange XAxisRange { get; set; }
         public BinCountMode BinCountMode { get; set; }

@@ -63,6 +63,13 @@ namespace Selmetra.Viewer
             Image.AlphaLevelChanged += redraw;
             Image.DisplayModeChanged += redraw;
             Image.ColorAlarm.TemperatureAlarmChanged += redraw;
+            // The palette scale shows the fusion's alarm while its mode is Range, that is while the
+            // Fusion tab has it on.
+            Image.ColorAlarm.TemperatureAlarmChanged += delegate
+            {
+                Image.ColorAlarm.AlarmMode = Image.ColorAlarm.Enabled ? ColorAlarmMode.Range : ColorAlarmMode.Disabled;
+            };
+            PaletteScale.Fusion = Image;
             Image.IsiImageChanged += redraw;
             ((ParallaxAdjustmentCtrl)FusionCtrl.Controls.Find("parallaxAdjustmentCtrl", true)[0]).Changed += delegate { ShowFusion(); };
             tabs.SelectedIndexChanged += redraw;
@@ -141,8 +148,13 @@ namespace Selmetra.Viewer
             ((MultipleEmissivitiesProxy.EmissivityObject)Emissivities.Proxy).EBTEditable = Emissivities.Editable;
 
             IRadiometricPalette proxy = (IRadiometricPalette)Palettes.Proxy;
-            // Both images start at the range that spans them both.
+            // Both images start at the range that spans them both. The proxy hands its range on
+            // only when it changes, and it may equal the union already, so each image takes it here.
             proxy.Palette.Range.SetMinMaxValues(proxy.AutoScaleRange);
+            foreach (GridImage image in new[] { Image, SecondImage })
+            {
+                image.Palette.Range.SetMinMaxValues(proxy.Palette.Range);
+            }
             PaletteScale.PaletteInterface = proxy;
             MaxCtrl.TemperatureLimits = MinCtrl.TemperatureLimits = proxy.PaletteLimits;
             MaxCtrl.Temperature = proxy.Palette.Range.Max;

@@ -42,7 +42,6 @@ namespace Selmetra.Viewer
             PaletteScale.SetBounds(ImageCtrl.Right + 90, 10, 80, ImageCtrl.Height);
             PaletteScale.TemperatureUnit = unit;
             PaletteScale.PaletteInterface = image;
-            Rectangle bar = new Rectangle(PaletteScale.Left, PaletteScale.Top + 8, 16, PaletteScale.Height - 40);
             foreach (TemperatureCtrl pointer in new[] { MaxCtrl, MinCtrl })
             {
                 pointer.SetBounds(ImageCtrl.Right + 8, 10, 80, 18);
@@ -50,7 +49,6 @@ namespace Selmetra.Viewer
                 pointer.VerticalHotSpot = 9;
                 pointer.TemperatureUnit = unit;
                 pointer.TemperatureLimits = image.PaletteLimits;
-                pointer.PixelLimits = bar;
             }
             MaxCtrl.Temperature = image.Palette.Range.Max;
             MinCtrl.Temperature = image.Palette.Range.Min;
@@ -89,6 +87,8 @@ namespace Selmetra.Viewer
 
             Controls.AddRange(new Control[] { ImageCtrl, MaxCtrl, MinCtrl, PaletteScale, MarkersCtrl, EmissivityCtrl, MarkerData, Profile, info });
             AddJobs();
+            // The pointers' track beside the scale's bar, measured after AddJobs has moved the controls below its menu.
+            MaxCtrl.PixelLimits = MinCtrl.PixelLimits = new Rectangle(PaletteScale.Left, PaletteScale.Top + 8, 16, PaletteScale.Height - 40);
         }
     }
 }

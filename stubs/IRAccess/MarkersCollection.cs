@@ -90,6 +90,16 @@ namespace Selmetra.Thermography.IRAccess
 
         private float Statistic(IRMarker marker, MarkerStatisticType stat, float[] frame)
         {
+            // The hot and cold cursors stand on each frame's hottest and coldest pixel.
+            if (marker.MarkerType == IR_MARKER_TYPE.IR_HOT || marker.MarkerType == IR_MARKER_TYPE.IR_COLD)
+            {
+                float extreme = frame[0];
+                foreach (float t in frame)
+                {
+                    extreme = marker.MarkerType == IR_MARKER_TYPE.IR_HOT ? System.Math.Max(extreme, t) : System.Math.Min(extreme, t);
+                }
+                return extreme;
+            }
             float first = frame[marker.Pixels[0].Y * this.width + marker.Pixels[0].X];
             float min = first, max = first;
             double sum = 0;

@@ -276,17 +276,43 @@ namespace Selmetra.Tests
                 form.Image.Angle = 0;
                 Child<Button>(form.FusionCtrl, "downButton").PerformClick();
                 Assert.Equal(new Point(0, 0), form.Image.ImageOffset);
+
+                // The colour alarm draws the grid only where it is in alarm: with the hot limit only
+                // above it (cell (4,4) is 12 °C, (3,3) is 9 °C), with the cold limit only below it.
+                // The palette scale shows the alarm once it is on.
+                Func<int, bool> drawn = xy =>
+                {
+                    using (Bitmap view = (Bitmap)form.Image.GetViewSettingsImage(new Size(8, 8)))
+                        return view.GetPixel(xy, xy).ToArgb() != Color.Black.ToArgb();
+                };
+                Bitmap scale = new Bitmap(form.PaletteScale.Width, form.PaletteScale.Height);
+                form.PaletteScale.DrawToBitmap(scale, new Rectangle(Point.Empty, scale.Size));
+                TemperatureAlarm alarm = form.Image.ColorAlarm;
+                alarm.Enabled = true;
+                alarm.AlarmRange = ColorAlarmModeStateManager.GetAlarmMode(false, true, false);
+                alarm.MaxThreshold = new Temperature(TemperatureUnit.Celsius, 10.5);
+                Assert.Equal(new[] { true, false }, new[] { drawn(4), drawn(3) });
+                alarm.AlarmRange = ColorAlarmModeStateManager.GetAlarmMode(true, false, false);
+                alarm.MinThreshold = new Temperature(TemperatureUnit.Celsius, 10.5);
+                Assert.Equal(new[] { false, true }, new[] { drawn(4), drawn(3) });
+                Bitmap alarmScale = new Bitmap(scale.Width, scale.Height);
+                form.PaletteScale.DrawToBitmap(alarmScale, new Rectangle(Point.Empty, scale.Size));
+                Assert.NotEqual(scale.GetPixel(8, scale.Height / 3), alarmScale.GetPixel(8, scale.Height / 3));
             }
         }
 
         [Fact]
         public void TheProxysPaletteAndEmissivityReachBothGrids()
         {
-            using (ViewerForm form = Show(WriteGrid(8, 1)))
+            using (ViewerForm form = Show(WriteGrid(6, 1)))
             {
-                form.CompareWith(WriteGrid(6, 1));
+                // The second grid's range, 0 to 21 °C, already spans both.
+                form.CompareWith(WriteGrid(8, 1));
                 IRadiometricPalette proxy = (IRadiometricPalette)form.Palettes.Proxy;
                 Assert.Same(proxy, form.PaletteScale.PaletteInterface);
+                Assert.Equal(21, form.Image.Palette.Range.Max.Celsius, 6);
+                // The level and span pointers run beside the scale, below the menu.
+                Assert.True(form.PaletteScale.Bounds.Contains(form.MaxCtrl.PixelLimits));
                 Color before = ((Bitmap)form.SecondImage.MainImage).GetPixel(1, 1);
 
                 // As the level and span pointers do.

@@ -4,7 +4,10 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Nevron.Chart;
+using Nevron.Chart.WinForm;
 using Selmetra.Thermography.IRAccess;
+using Selmetra.Thermography.IRAccess.Language;
 using Selmetra.Thermography.SmartView.Components;
 using Selmetra.Viewer;
 using Xunit;
@@ -59,6 +62,20 @@ namespace Selmetra.Tests
             Assert.Equal(marker.TempRange.Min.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[3].Text);
             Assert.Equal(marker.AverageTemp.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[4].Text);
             Assert.Equal(marker.TempRange.Max.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[5].Text);
+
+            // Ellipses and polygons read the cells inside them: an ellipse over the whole grid
+            // leaves out the four corners (sum 93 of 319), a triangle on the top-left corner holds
+            // 10, 11, 12, 14, 15 and 18.
+            MarkerEllipse ellipse = new MarkerEllipse(image.AccurateRange, image.ApproximateRange, image.CalculationsRange, TemperatureUnit.Celsius,
+                new RectangleF(0, 0, 4, 4), new RectangleF(0, 0, 1, 1));
+            image.AddMarker(ellipse);
+            Assert.Equal((319 - 93) / 12.0, ellipse.AverageTemp.Celsius, 6);
+            MarkerPolygon triangle = new MarkerPolygon(image.AccurateRange, image.ApproximateRange, image.CalculationsRange, TemperatureUnit.Celsius);
+            foreach (PointF corner in new[] { new PointF(0, 0), new PointF(0.9f, 0), new PointF(0, 0.9f) })
+                triangle.Points.Add(corner);
+            triangle.CompletePolygon = true;
+            image.AddMarker(triangle);
+            Assert.Equal(80 / 6.0, triangle.AverageTemp.Celsius, 6);
         }
 
         [Fact]
@@ -78,6 +95,21 @@ namespace Selmetra.Tests
             Assert.Equal(new Point(0, 0), image.GetAllSensorPoints(cold, out size).Single());
             Assert.Equal(40, hot.AverageTemp.Celsius, 6);
             Assert.Equal(10, cold.AverageTemp.Celsius, 6);
+
+            // Over the frames of a recording the cursors take each frame's hottest and coldest
+            // pixel, and the calibration range spans all frames (1 to 50 °C, 10 °C wider).
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "10 20\n30 40\n\n50 5\n1 2\n");
+            GridImage movie = new GridImage(path);
+            movie.AddHotMarker();
+            movie.AddColdMarker();
+            MarkersCollection collection = movie.GetMarkersCollection();
+            float[][] trend = { new float[2], new float[2] };
+            collection.GetMarkerStatistics(new[] { collection.GetStdMarker(IR_MARKER_TYPE.IR_HOT), collection.GetStdMarker(IR_MARKER_TYPE.IR_COLD) },
+                new[] { MarkerStatisticType.Average, MarkerStatisticType.Average }, 1, trend);
+            Assert.Equal(new float[] { 40, 50 }, trend[0]);
+            Assert.Equal(new float[] { 10, 1 }, trend[1]);
+            Assert.Equal(60, movie.CalculationsRange.Max.Celsius, 6);
         }
 
         [Fact]
@@ -169,6 +201,15 @@ namespace Selmetra.Tests
             double[] values = image.GetValues(0, TemperatureUnit.Celsius);
 
             Assert.Equal(Grid.Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(double.Parse), values.Select(v => Math.Round(v, 6)));
+
+            // ProfileCtrl offers the Surface graph too, and hands the grid's values (15 °C at (1,1)) to the chart.
+            ProfileCtrl profile = new ProfileCtrl();
+            profile.TemperatureUnit = TemperatureUnit.Celsius;
+            profile.IsiImage = image;
+            ComboBox graphs = Child<ComboBox>(profile, "graphDisplayComboBox");
+            graphs.SelectedIndex = graphs.Items.IndexOf(LanguageLookup.GetString("SURFACE"));
+            NTriangulatedSurfaceSeries surface = Child<NChartControl>(profile, "profileChartControl").Charts[0].Series.OfType<NTriangulatedSurfaceSeries>().Single();
+            Assert.Contains(15, surface.Values.Select(v => Math.Round(v, 4)));
         }
     }
 }
