@@ -55,10 +55,12 @@ namespace Selmetra.Thermography.IRAccess
         ColorAboveFixed,
         NoColor,
         ColorBelowFixed,
-        Above,
-        Below,
-        Between,
-        Visible,
+        // The palette scale's names for the same selections: the hot limit only, the cold limit
+        // only, both limits outside, and the second cold-only entry.
+        Above = NoColor,
+        Below = ColorAboveFixed,
+        Between = ColorLowerFixed,
+        Visible = ColorBelowFixed,
         Hot,
         Cold,
         Inside,

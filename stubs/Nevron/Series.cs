@@ -1,5 +1,6 @@
 // Stand-in for the chart library's series (namespace Nevron.Chart): line, bar and surface series
-// that keep their values, styles and settings. Surface series hold their data and are not drawn.
+// that keep their values, styles and settings. A triangulated surface is drawn flat by the control;
+// grid surfaces hold their data and are not drawn.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

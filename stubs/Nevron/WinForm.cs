@@ -1,7 +1,9 @@
 // Stand-in for the chart library's Windows Forms control (namespace Nevron.Chart.WinForm). It keeps
-// the charts, labels, tools and styles that are set, and draws each line series as a plain polyline
-// and each bar series as plain bars over the background colour, and nothing more (no axes, walls,
-// labels, legends or surfaces). ImageExporter.RenderToBitmap draws the same into a bitmap.
+// the charts, labels, tools and styles that are set, and draws each line series as a plain polyline,
+// each bar series as plain bars and each triangulated surface flat as seen from above (a cell of
+// each point's colour at its X and Z) over the background colour, and nothing more (no 3D
+// projection, lighting, axes, walls, labels or legends). ImageExporter.RenderToBitmap draws the
+// same into a bitmap.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -112,6 +114,21 @@ namespace Nevron.Chart.WinForm
                         }
                     }
                 }
+                // A triangulated surface is drawn flat, as seen from above: one cell at each
+                // point's X and Z, filled with the point's colour (Z = 0 at the top).
+                foreach (NTriangulatedSurfaceSeries series in chart.Series.OfType<NTriangulatedSurfaceSeries>()) {
+                    double zMin, zMax;
+                    List<double> xs = series.XValues.Select(x => Convert.ToDouble(x, CultureInfo.InvariantCulture)).ToList();
+                    GetRange(chart.Axis(StandardAxis.PrimaryX), xs, out xMin, out xMax);
+                    GetRange(chart.Axis(StandardAxis.Depth), series.ZValues, out zMin, out zMax);
+                    float width = Math.Abs(Scale(xMin + Step(xs), xMin, xMax, 0, plot.Width));
+                    float height = Math.Abs(Scale(zMin + Step(series.ZValues), zMin, zMax, 0, plot.Height));
+                    for (int i = 0; i < Math.Min(xs.Count, Math.Min(series.ZValues.Count, series.Colors.Count)); i++) {
+                        using (Brush brush = new SolidBrush(series.Colors[i])) {
+                            graphics.FillRectangle(brush, Scale(xs[i], xMin, xMax, plot.Left, plot.Width), Scale(series.ZValues[i], zMin, zMax, plot.Bottom, -plot.Height), width, height);
+                        }
+                    }
+                }
             }
         }
 
@@ -120,6 +137,12 @@ namespace Nevron.Chart.WinForm
                 return Convert.ToDouble(series.XValues[index], CultureInfo.InvariantCulture);
             }
             return index;
+        }
+
+        /// <summary>The smallest gap between two of the values, or 1.</summary>
+        static double Step(IEnumerable<double> values) {
+            List<double> sorted = values.Distinct().OrderBy(v => v).ToList();
+            return sorted.Count > 1 ? Enumerable.Range(1, sorted.Count - 1).Min(i => sorted[i] - sorted[i - 1]) : 1;
         }
 
         /// <summary>The axis view's range if one is set, else the span of the data.</summary>

@@ -279,7 +279,7 @@ namespace Selmetra.Tests
 
                 // The colour alarm draws the grid only where it is in alarm: with the hot limit only
                 // above it (cell (4,4) is 12 °C, (3,3) is 9 °C), with the cold limit only below it.
-                // The palette scale shows the alarm once it is on.
+                // The palette scale keeps its colours where the grid is drawn and blanks the rest.
                 Func<int, bool> drawn = xy =>
                 {
                     using (Bitmap view = (Bitmap)form.Image.GetViewSettingsImage(new Size(8, 8)))
@@ -287,17 +287,23 @@ namespace Selmetra.Tests
                 };
                 Bitmap scale = new Bitmap(form.PaletteScale.Width, form.PaletteScale.Height);
                 form.PaletteScale.DrawToBitmap(scale, new Rectangle(Point.Empty, scale.Size));
+                int upper = scale.Height / 3, lower = 2 * scale.Height / 3;
+                Func<int, bool> kept = y =>
+                {
+                    using (Bitmap now = new Bitmap(scale.Width, scale.Height))
+                    {
+                        form.PaletteScale.DrawToBitmap(now, new Rectangle(Point.Empty, scale.Size));
+                        return now.GetPixel(8, y) == scale.GetPixel(8, y);
+                    }
+                };
                 TemperatureAlarm alarm = form.Image.ColorAlarm;
                 alarm.Enabled = true;
                 alarm.AlarmRange = ColorAlarmModeStateManager.GetAlarmMode(false, true, false);
                 alarm.MaxThreshold = new Temperature(TemperatureUnit.Celsius, 10.5);
-                Assert.Equal(new[] { true, false }, new[] { drawn(4), drawn(3) });
+                Assert.Equal(new[] { true, false, true, false }, new[] { drawn(4), drawn(3), kept(upper), kept(lower) });
                 alarm.AlarmRange = ColorAlarmModeStateManager.GetAlarmMode(true, false, false);
                 alarm.MinThreshold = new Temperature(TemperatureUnit.Celsius, 10.5);
-                Assert.Equal(new[] { false, true }, new[] { drawn(4), drawn(3) });
-                Bitmap alarmScale = new Bitmap(scale.Width, scale.Height);
-                form.PaletteScale.DrawToBitmap(alarmScale, new Rectangle(Point.Empty, scale.Size));
-                Assert.NotEqual(scale.GetPixel(8, scale.Height / 3), alarmScale.GetPixel(8, scale.Height / 3));
+                Assert.Equal(new[] { false, true, false, true }, new[] { drawn(4), drawn(3), kept(upper), kept(lower) });
             }
         }
 
