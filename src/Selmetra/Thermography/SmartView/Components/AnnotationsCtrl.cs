@@ -924,12 +924,14 @@ namespace Selmetra.Thermography.SmartView.Components
 
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                // Text is first read as Unicode; any failure, including bad XML or a declined save
-                // prompt, falls back to an ASCII read in the catch block.
+                // Text is first read as Unicode; a read or parse failure after the save prompt
+                // falls back to an ASCII read in the catch block.
+                bool saveHandled = false;
                 try
                 {
                     if (PromptAndSaveIfChanged() != DialogResult.Cancel)
                     {
+                        saveHandled = true;
                         string originalAllText;
                         using (StreamReader sr = new StreamReader(openFileDialog.FileName, System.Text.Encoding.Unicode, false, maxTransferSize))
                         {
@@ -961,6 +963,10 @@ namespace Selmetra.Thermography.SmartView.Components
                 }
                 catch
                 {
+                    if (!saveHandled)
+                    {
+                        return;
+                    }
                     // try with ASCII encoding
                     try
                     {
@@ -984,6 +990,7 @@ namespace Selmetra.Thermography.SmartView.Components
                             enableCheckboxes();
                         }
                         Annotations newAnnotations = new Annotations();
+                        newAnnotations.IsOldSyntaxXml = this.IsOldXmlSyntaxFile;
                         newAnnotations.FromXmlDocument(newXmlDocument);
 
                         this.Annotations = newAnnotations;
