@@ -748,16 +748,19 @@ namespace Selmetra.Thermography.SmartView.Components
 					// set the wait cursor
 					Cursor.Current = Cursors.WaitCursor;
 
-					// Export errors are swallowed. The chosen folder is still remembered
-					// afterwards.
+					// Export errors are reported to the user. The chosen folder is only
+					// remembered after a successful export.
 					try
 					{
 						// export audio annotation
 						_container.ExportToAudioFile(saveAsDlg.FileName);
 					}
-					catch (Exception)
+					catch (Exception ex)
 					{
-						// no particular exception handling necessary here
+						// restore the original cursor and inform the user
+						Cursor.Current = Cursors.Default;
+						MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						return;
 					}
 
 					// restore the original cursor
@@ -1089,7 +1092,7 @@ namespace Selmetra.Thermography.SmartView.Components
 			this.Name = "AudioAnnotationControl";
 			this.Size = new System.Drawing.Size(208, 163);
 			this.Load += new System.EventHandler(this.AudioAnnotationControl_Load);
-			this.MouseCaptureChanged += new System.EventHandler(this.playbackPosition_MouseCaptureChanged);
+			this.playbackPosition.MouseCaptureChanged += new System.EventHandler(this.playbackPosition_MouseCaptureChanged);
 			this.info.ResumeLayout(false);
 			this.info.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)(this.playbackPosition)).EndInit();
