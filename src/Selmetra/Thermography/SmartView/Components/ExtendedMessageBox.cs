@@ -54,6 +54,7 @@ namespace Selmetra.Thermography.SmartView.Components
         private Panel messagePanel;
         private CheckBox doNotTellMeAgainCheckBox;
         private Label messageLabel;
+        private bool includeDoNotTellMeAgainCheckBox;
 
         /// <summary>
         /// Total width of all buttons plus the gaps between them; for example, three 88-pixel
@@ -91,6 +92,9 @@ namespace Selmetra.Thermography.SmartView.Components
             set
             {
                 doNotTellMeAgainCheckBox.Visible = value;
+                includeDoNotTellMeAgainCheckBox = value;
+                RepositionButtons();
+                AdjustFormSize();
             }
         }
 
@@ -246,6 +250,10 @@ namespace Selmetra.Thermography.SmartView.Components
             // The icon area is treated as square, so its width also sets its minimum height.
             Size iconSize = new Size(iconPanel.Width, iconPanel.Width);
             Size buttonsSize = new Size(WidthOfButtons + buttonsBufferSpace.Width, 0);
+            if (includeDoNotTellMeAgainCheckBox)
+            {
+                buttonsSize.Width += doNotTellMeAgainCheckBox.Right + spaceBetweenButtons;
+            }
 
             difference.Width = (iconSize.Width - iconPanel.Size.Width) + (messageSize.Width - messagePanel.Size.Width);
             difference.Width = Math.Max(difference.Width, buttonsSize.Width - buttonsPanel.Width);
@@ -256,8 +264,13 @@ namespace Selmetra.Thermography.SmartView.Components
 
         private void RepositionButtons()
         {
-            // Centers the row of buttons in the panel, including the spacing between them.
+            // Centers the row of buttons in the panel, including the spacing between them,
+            // while keeping the row to the right of the check box when it is included.
             int left = (buttonsPanel.Width / 2) - (WidthOfButtons / 2);
+            if (includeDoNotTellMeAgainCheckBox)
+            {
+                left = Math.Max(left, doNotTellMeAgainCheckBox.Right + spaceBetweenButtons);
+            }
             foreach (Control control in buttonsPanel.Controls)
             {
                 if (control is Button)
