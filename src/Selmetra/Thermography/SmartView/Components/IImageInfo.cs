@@ -18,10 +18,10 @@ namespace Selmetra.Thermography.SmartView.Components
 		ImageTime 					= 0x2,
 		Emissivity					= 0x4,
 		/// <summary>
-		/// This value is 0x05, not a single bit, so it shares bits with FileName (0x1) and
-		/// Emissivity (0x4), and flag tests against it match those as well.
+		/// This value is a single bit of its own, so flag tests against it match no other
+		/// value; it lies outside All.
 		/// </summary>
-		HumidityCompensation		= 0x05,
+		HumidityCompensation		= 0x8000000,
 		BackgroundTemp				= 0x8,
 		ImageRange					= 0x10,
 		AverageTemp					= 0x20,
