@@ -373,10 +373,9 @@ namespace Selmetra.Thermography.SmartView.Components
 		string GetCompassBearing(int frameIndexParam)
 		{
 			string tempString = null;
-			// A negative index means "use the current movie frame". That path assumes ImageInfo is
-			// an IsiImage: with any other non-null IImageInfo, or with ImageInfo null, the cast
-			// yields null and reading MovieFrameIndex throws before the null check below.
-			int frameIndex = (0 > frameIndexParam) ? (ImageInfo as IsiImage).MovieFrameIndex : frameIndexParam;
+			// A negative index means "use the current movie frame". Sources that are not an
+			// IsiImage have no movie frame index and use frame 0.
+			int frameIndex = (0 > frameIndexParam) ? ((ImageInfo is IsiImage) ? ((IsiImage)ImageInfo).MovieFrameIndex : 0) : frameIndexParam;
 
 			if ((ImageInfo != null) && (imageInfo.GetCompassReadingValid(frameIndex)))
 			{
@@ -389,7 +388,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		string GetGPSReading(int frameIndexParam)
 		{
 			string tempString = null;
-			int frameIndex = (0 > frameIndexParam) ? (ImageInfo as IsiImage).MovieFrameIndex : frameIndexParam;
+			int frameIndex = (0 > frameIndexParam) ? ((ImageInfo is IsiImage) ? ((IsiImage)ImageInfo).MovieFrameIndex : 0) : frameIndexParam;
 
 			if ((ImageInfo != null) && (imageInfo.GetGPSReadingValid(frameIndex)))
 			{
@@ -424,7 +423,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		string GetDistanceMeasurement(int frameIndexParam)
 		{
 			string tempString = null;
-			int frameIndex = (0 > frameIndexParam) ? (ImageInfo as IsiImage).MovieFrameIndex : frameIndexParam;
+			int frameIndex = (0 > frameIndexParam) ? ((ImageInfo is IsiImage) ? ((IsiImage)ImageInfo).MovieFrameIndex : 0) : frameIndexParam;
 
 			if ((ImageInfo != null) && (ImageInfo.GetDistanceMeasurementValid(frameIndex)))
 			{
@@ -437,7 +436,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		string GetAssetTag(int frameIndexParam)
 		{
 			string tempString = null;
-			int frameIndex = (0 > frameIndexParam) ? (ImageInfo as IsiImage).MovieFrameIndex : frameIndexParam;
+			int frameIndex = (0 > frameIndexParam) ? ((ImageInfo is IsiImage) ? ((IsiImage)ImageInfo).MovieFrameIndex : 0) : frameIndexParam;
 
 			if (ImageInfo != null)
 			{
@@ -450,7 +449,7 @@ namespace Selmetra.Thermography.SmartView.Components
 		string GetAssetFlag(int frameIndexParam)
 		{
 			string tempString = null;
-			int frameIndex = (0 > frameIndexParam) ? (ImageInfo as IsiImage).MovieFrameIndex : frameIndexParam;
+			int frameIndex = (0 > frameIndexParam) ? ((ImageInfo is IsiImage) ? ((IsiImage)ImageInfo).MovieFrameIndex : 0) : frameIndexParam;
 
 			if (ImageInfo != null)
 			{
@@ -497,9 +496,9 @@ namespace Selmetra.Thermography.SmartView.Components
 		}
 
 		/// <summary>
-		/// Each call creates new ListViewItem objects. Items already in the list keep their old
-		/// text until the next SetUpListViewItems, and the Update methods then write to the new,
-		/// detached objects. Hence the ImageInfo setter rebuilds the list right after calling this.
+		/// Each call creates new ListViewItem objects and rebuilds the list with them, so the
+		/// shown rows carry the new text and the Update methods write to the displayed objects.
+		/// The ImageInfo setter also rebuilds the list right after calling this.
 		/// </summary>
 		public void UpdateTranslations(bool updateDynamicData)
 		{
@@ -581,6 +580,8 @@ namespace Selmetra.Thermography.SmartView.Components
 
 			assetFlagListItem = new ListViewItem(LanguageLookup.GetString("ASSET_FLAG"));
 			assetFlagListItem.SubItems.Add (new ListViewItem.ListViewSubItem());
+
+			SetUpListViewItems();
 		}
 
 		/// <summary>
@@ -1194,8 +1195,8 @@ namespace Selmetra.Thermography.SmartView.Components
 					imageInfoView.Items.Add(ocaVersionListItem);
 				}
 
-				// Passing -1 selects the current movie frame, which requires ImageInfo to be an
-				// IsiImage here.
+				// Passing -1 selects the current movie frame, or frame 0 when ImageInfo is not an
+				// IsiImage.
 				if (GetCompassBearing(-1) != null) {
 					UpdateCompassBearing();
 					imageInfoView.Items.Add(compassBearingListItem);
