@@ -1225,8 +1225,11 @@ namespace Selmetra.Thermography.SmartView.Components
             // AdjustImageSizeToRotation only swaps on exact 0/180 to 90/270 transitions, so an
             // angle such as 45 or 360 never swaps.
             AdjustImageSizeToRotation(oldRotatedTo, newRotatedTo);
-            // Uses the backing field directly, so this call throws if no IsiImage is set.
-            this.targetIsiImage.RotateImageTo(newRotatedTo);
+            // Uses the backing field directly, so the call is skipped if no IsiImage is set.
+            if (this.targetIsiImage != null)
+            {
+                this.targetIsiImage.RotateImageTo(newRotatedTo);
+            }
 
             if (OnImageRotated != null)
             {
