@@ -96,7 +96,7 @@ namespace Selmetra.Thermography.SmartView.Components
         {
             // The size is the tail minus the head, for example head (0.5,0.5) and tail (0.2,0.6)
             // give (-0.3,0.1), so the rectangle does not need to be canonical.
-            SizeF imageSizeRel = new SizeF(head.X - tail.X, head.Y - tail.Y);
+            SizeF imageSizeRel = new SizeF(tail.X - head.X, tail.Y - head.Y);
             RectangleF locationRel = new RectangleF(head, imageSizeRel);
             this.Location = new IsiImageLocation(locationRel, 0, 0, 0, 0);
         }
