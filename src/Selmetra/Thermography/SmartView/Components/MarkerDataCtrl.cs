@@ -715,12 +715,14 @@ namespace Selmetra.Thermography.SmartView.Components
 
                 currentUnit = Temperature.GetUnitAbbreviation(TemperatureUnit);
 
-                // Delta-T is filled only when a reference marker exists and this marker is a point
-                // marker; otherwise the cell stays blank. This runs even when the unit is Unknown.
+                // Delta-T is filled only when a reference marker exists, this marker is a point
+                // marker and both have an average temperature; otherwise the cell stays blank.
+                // This runs even when the unit is Unknown.
                 MarkerRadiometric deltaMarker = this.MarkersInterface.DeltaTRefMarker as MarkerRadiometric;
                 IPointMarker deltaPointMarker = marker as IPointMarker;
 
-                if (deltaMarker == null || deltaPointMarker == null)
+                if (deltaMarker == null || deltaPointMarker == null ||
+                    marker.AverageTemp == null || deltaMarker.AverageTemp == null)
                 {
                     deltaT = "";
                 }
