@@ -181,7 +181,9 @@ namespace Selmetra.Thermography.SmartView.Components
             // round trip this calc to get the y coordinate for a point presumably on the line.
             float newY = ((point1.Y - point2.Y) / (point1.X - point2.X)) * (pt.X - point1.X) + point1.Y;
 
-            if (pt.Y >= (newY - ntolerance) && pt.Y <= (newY + ntolerance))
+            // a vertical line has no slope, so its horizontal distance is tested instead
+            if ((point1.X == point2.X) ? Math.Abs(pt.X - point1.X) <= ntolerance
+                : (pt.Y >= (newY - ntolerance) && pt.Y <= (newY + ntolerance)))
             {
                 // it's within some vertical tolerance of the line. Check for being 'clearly' between the endpoints.
                 float left = Math.Min(childDrawRect.Left, childDrawRect.Right);
