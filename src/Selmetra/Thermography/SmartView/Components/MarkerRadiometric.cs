@@ -479,17 +479,21 @@ namespace Selmetra.Thermography.SmartView.Components
             IRadiometric rad = ParentImage as IRadiometric;
             if (!sensorP)
             {
-                // Bounds use <= against the image size, so x equal to the width passes this test;
+                // Bounds use < against the image size, so x must lie below the width;
                 // the RadiometricArea check below also limits the point.
-                bool isInSensor = (x >= 0 && y >= 0
-                    && x <= ParentImage.MainImage.Size.Width
-                    && y <= ParentImage.MainImage.Size.Height);
+                bool isInSensor = (ParentImage != null && x >= 0 && y >= 0
+                    && x < ParentImage.MainImage.Size.Width
+                    && y < ParentImage.MainImage.Size.Height);
                 bool containsTestPoint = RadiometricArea.Contains(x, y);
                 if (ParentImage != null && containsTestPoint && isInSensor)
                 {
                     // A full-image marker bitmap is rendered for every call, so per-pixel calls in
                     // a loop are expensive.
-                    Color pixel = GetMarkerBitmap().GetPixel(x, y);
+                    Color pixel;
+                    using (Bitmap markerBmp = GetMarkerBitmap())
+                    {
+                        pixel = markerBmp.GetPixel(x, y);
+                    }
 
                     // A pixel belongs to the marker only when its ARGB exactly matches the marker
                     // Color; the bitmap background is BorderColor, so anything else is outside the
@@ -556,13 +560,17 @@ namespace Selmetra.Thermography.SmartView.Components
         {
             // Same membership rule as GetTemperature: inside RadiometricArea, within the image,
             // and painted in the marker Color.
-            bool isInSensor = (x >= 0 && y >= 0
-                && x <= ParentImage.MainImage.Size.Width
-                && y <= ParentImage.MainImage.Size.Height);
+            bool isInSensor = (ParentImage != null && x >= 0 && y >= 0
+                && x < ParentImage.MainImage.Size.Width
+                && y < ParentImage.MainImage.Size.Height);
             bool containsTestPoint = RadiometricArea.Contains(x, y);
             if (ParentImage != null && containsTestPoint && isInSensor)
             {
-                Color pixel = GetMarkerBitmap().GetPixel(x, y);
+                Color pixel;
+                using (Bitmap markerBmp = GetMarkerBitmap())
+                {
+                    pixel = markerBmp.GetPixel(x, y);
+                }
 
                 if (pixel.A == Color.A
                     && pixel.R == Color.R
@@ -629,6 +637,7 @@ namespace Selmetra.Thermography.SmartView.Components
                 }
             }
 
+            markerbmp.Dispose();
             return tempList;
         }
 
@@ -740,6 +749,7 @@ namespace Selmetra.Thermography.SmartView.Components
                 }
             }
 
+            markerbmp.Dispose();
             return sensorList;
         }
 
@@ -770,9 +780,10 @@ namespace Selmetra.Thermography.SmartView.Components
             {
                 // The background is filled with BorderColor so that only pixels painted by
                 // RenderMe in the marker Color match the membership test.
-                SolidBrush br = new SolidBrush(BorderColor);
-
-                g.FillRectangle(br, 0, 0, width, height);
+                using (SolidBrush br = new SolidBrush(BorderColor))
+                {
+                    g.FillRectangle(br, 0, 0, width, height);
+                }
 
                 Rectangle dest = new Rectangle(new Point(0, 0), newImage.Size);
 
@@ -1053,9 +1064,9 @@ namespace Selmetra.Thermography.SmartView.Components
                         }
 
                         // NaN cells are written as empty fields so the grid keeps its shape.
-                        if (!float.IsNaN(markerPixelTemps[j][i]))
+                        if (!float.IsNaN(markerPixelTemps[top + j][left + i]))
                         {
-                            sb.Append(FormatTemperatureForExport(markerPixelTemps[j][i], exportNeedsToUseCommaDecimalSeperator));
+                            sb.Append(FormatTemperatureForExport(markerPixelTemps[top + j][left + i], exportNeedsToUseCommaDecimalSeperator));
                         }
 
                         if (j + 1 < height)
@@ -1093,9 +1104,9 @@ namespace Selmetra.Thermography.SmartView.Components
 
                             beginningwasinserted = true;
                         }
-                        if (!float.IsNaN(markerPixelTemps[j][i]))
+                        if (!float.IsNaN(markerPixelTemps[top + j][left + i]))
                         {
-                            sb.Append(FormatTemperatureForExport(markerPixelTemps[j][i], exportNeedsToUseCommaDecimalSeperator));
+                            sb.Append(FormatTemperatureForExport(markerPixelTemps[top + j][left + i], exportNeedsToUseCommaDecimalSeperator));
                         }
 
                         if (i + 1 < width)
