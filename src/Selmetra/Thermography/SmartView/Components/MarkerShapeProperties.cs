@@ -196,15 +196,15 @@ namespace Selmetra.Thermography.SmartView.Components
             MarkerShape newMarkerShape = MarkerBeingEdited as MarkerShape;
             MarkerShape oldMarkerShape = CloneMarker as MarkerShape;
 
-            if (newMarkerShape.DisplayAverageOnLabel != oldMarkerShape.DisplayAverageOnLabel)
+            if (TemperatureUnit.None != this.TemperatureUnit && newMarkerShape.DisplayAverageOnLabel != oldMarkerShape.DisplayAverageOnLabel)
             {
                 Properties.Settings.Default.DisplayAverageOnMarkerLabel = newMarkerShape.DisplayAverageOnLabel;
             }
-            if (newMarkerShape.DisplayMaxOnLabel != oldMarkerShape.DisplayMaxOnLabel)
+            if (TemperatureUnit.None != this.TemperatureUnit && newMarkerShape.DisplayMaxOnLabel != oldMarkerShape.DisplayMaxOnLabel)
             {
                 Properties.Settings.Default.DisplayMaxOnMarkerLabel = newMarkerShape.DisplayMaxOnLabel;
             }
-            if (newMarkerShape.DisplayMinOnLabel != oldMarkerShape.DisplayMinOnLabel)
+            if (TemperatureUnit.None != this.TemperatureUnit && newMarkerShape.DisplayMinOnLabel != oldMarkerShape.DisplayMinOnLabel)
             {
                 Properties.Settings.Default.DisplayMinOnMarkerLabel = newMarkerShape.DisplayMinOnLabel;
             }
