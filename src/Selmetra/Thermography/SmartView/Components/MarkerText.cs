@@ -424,7 +424,7 @@ namespace Selmetra.Thermography.SmartView.Components {
             this.isiImageLocation.LocationAbs.X
                 = rectImageLocation.X + markerCenter.X - originalGraphicLocation.X;
             this.isiImageLocation.LocationAbs.Y
-                = rectImageLocation.Y + markerCenter.Y + originalGraphicLocation.Y;
+                = rectImageLocation.Y + markerCenter.Y - originalGraphicLocation.Y;
             this.isiImageLocation.LocationAbs.Width = rectImageLocation.Width;
             this.isiImageLocation.LocationAbs.Height = rectImageLocation.Height;
         }
@@ -549,8 +549,8 @@ namespace Selmetra.Thermography.SmartView.Components {
             // at (0,-30) has a corner distance of sqrt(20²+10²) ≈ 22.4 and an origin distance of
             // 30, so the scaled point is (0,-22.4). The scaled point is stored as X/Y, the
             // top-left, and adjustLocationForLineOverlap moves it back by the offsets below.
-            newLocationF.X = textCenter.X * cornerDistance / originDistance;
-            newLocationF.Y = textCenter.Y * cornerDistance / originDistance;
+            newLocationF.X = originDistance == 0 ? textCenter.X : textCenter.X * cornerDistance / originDistance;
+            newLocationF.Y = originDistance == 0 ? textCenter.Y : textCenter.Y * cornerDistance / originDistance;
 
             // Calculate text box alignment for position based on slope and
             // adjust text as appropriate for all 9 cases
