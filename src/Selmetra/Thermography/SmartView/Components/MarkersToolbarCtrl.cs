@@ -224,7 +224,9 @@ namespace Selmetra.Thermography.SmartView.Components
 			// 
 			// arrowButton
 			// 
+			this.arrowButton.ImageIndex = 6;
 			this.arrowButton.Name = "arrowButton";
+			this.arrowButton.Style = System.Windows.Forms.ToolBarButtonStyle.ToggleButton;
 			// 
 			// drawModeImages
 			// 
