@@ -529,7 +529,7 @@ namespace Selmetra.Thermography.SmartView.Components
       bool supportsUltracontrast = true;
       bool requiresUltracontrast = false;
       bool supportsLevelSpan = false;
-      bool supportsColorAlarm = true;
+      bool supportsColorAlarm = false;
       PaletteSaturationType allowedSaturationColorTypes;
       bool isFixedImage = false;
     }
@@ -601,7 +601,11 @@ namespace Selmetra.Thermography.SmartView.Components
       {
         foreach (ISimplePalette p in this.palettes)
         {
-          ((IRadiometricPalette)p).IsFixedImage = this.radiometricProxy.IsFixedImage;
+          IRadiometricPalette irp = p as IRadiometricPalette;
+          if (irp != null)
+          {
+            irp.IsFixedImage = this.radiometricProxy.IsFixedImage;
+          }
         }
       }
     }
