@@ -209,6 +209,9 @@ namespace Selmetra.Thermography.SmartView.Components
 		  // Runs after the parameterless constructor, so the range and alarm objects and their
 		  // handlers already exist and are filled in place.
 		  CopyFrom(p);
+		  this.UltraContrastEnabled	= p.UltraContrastEnabled;
+		  this.UltraContrastRequired	= p.UltraContrastRequired;
+		  this.AutoscaleEnabled		= p.AutoscaleEnabled;
 		}
 
 		/// <summary>
