@@ -359,7 +359,7 @@ namespace Selmetra.Thermography.SmartView.Components
 				if (ColorAlarmMode.Isotherm == this.ColorAlarm.AlarmMode) {
 					DrawIsotherm(e.Graphics, rectDrawArea, rectPalette);
 				}
-				else if (Fusion != null && ColorAlarmMode.Range == this.Fusion.ColorAlarm.AlarmMode) 
+				else if (Fusion != null && this.Fusion.ColorAlarm != null && ColorAlarmMode.Range == this.Fusion.ColorAlarm.AlarmMode) 
 				{
 					DrawColorAlarm(e.Graphics, rectDrawArea, rectPalette);
 				}
@@ -377,9 +377,10 @@ namespace Selmetra.Thermography.SmartView.Components
 		private RectangleF DrawUnits(Graphics g, Rectangle rectDrawArea) {
 			string strUnits = Temperature.GetUnitAbbreviation(this.TemperatureUnit);
 			RectangleF rectUnits;
-			// The using disposes the font even when it is the assigned one, leaving the Font
-			// property holding a disposed object.
-			using (Font f = this.Font) {
+			// The using disposes the font only when the getter built it, so an assigned font
+			// stays usable.
+			Font f = this.Font;
+			using (_fntTickText == null ? f : null) {
 				SizeF sizeString = g.MeasureString(strUnits, f);
 				int tmpBottom = (int)Math.Ceiling(sizeString.Height);
 
