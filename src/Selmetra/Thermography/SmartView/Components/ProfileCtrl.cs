@@ -144,6 +144,9 @@ namespace Selmetra.Thermography.SmartView.Components {
                 if (components != null) {
                     components.Dispose();
                 }
+                if(image != null) {
+                    image.IsiImageChanged -= new EventHandler(IsiImage_IsiImageChanged);
+                }
                 image = null;
                 // Going through the property setters, not the fields, is what removes the event
                 // handlers.
@@ -489,7 +492,7 @@ namespace Selmetra.Thermography.SmartView.Components {
             }
         }
         private void ChangeBins() {
-            if(Visible && ChartType == ChartTypes.Histogram) {
+            if(Visible && ChartType == ChartTypes.Histogram && BinCountMode == BinCountMode.Auto) {
                 BinCount = CalculateAutoBinCount();
             }
         }
@@ -914,6 +917,9 @@ namespace Selmetra.Thermography.SmartView.Components {
                 return image;
             }
             set {
+                if(image != null) {
+                    image.IsiImageChanged -= new EventHandler(IsiImage_IsiImageChanged);
+                }
                 image = value;
                 if(image != null) {
                     IMarkers imageMarkers = image as IMarkers;
@@ -1002,7 +1008,8 @@ namespace Selmetra.Thermography.SmartView.Components {
                         }
                     }
 
-                    // The handler is added on every assignment and never removed.
+                    // The handler is added on every assignment and removed from the previous image
+                    // and in Dispose.
                     image.IsiImageChanged += new EventHandler(IsiImage_IsiImageChanged);
                 }
             }
@@ -1184,7 +1191,10 @@ namespace Selmetra.Thermography.SmartView.Components {
 
         private void copyGraphMenuItem_Click(object sender, EventArgs e) {
             Size exportSize = this.Size;
-            Clipboard.SetDataObject(GetImage(this.IsiImage, CurrentFrameIndex, unit, exportSize, false, ChartType));
+            Image graphImage = GetImage(this.IsiImage, CurrentFrameIndex, unit, exportSize, false, ChartType);
+            if(graphImage != null) {
+                Clipboard.SetDataObject(graphImage);
+            }
         }
         #endregion // shared histo / surface stuff
 
@@ -1428,9 +1438,8 @@ namespace Selmetra.Thermography.SmartView.Components {
                                 IHistogram glueHistogram = imageData as IHistogram;
                                 ctrl.HistogramInterface = glueHistogram;
                                 ctrl.TemperatureUnit = unit;
-                                // The export always uses frame 0, whatever frameIndex was passed
-                                // in.
-                                ctrl.CurrentFrameIndex = 0;
+                                // The export uses the frame given by frameIndex.
+                                ctrl.CurrentFrameIndex = frameIndex;
 
                                 if(overrideChartType) {
                                     ctrl.ChartType = chartType;
@@ -1576,7 +1585,8 @@ namespace Selmetra.Thermography.SmartView.Components {
             int column = 1;
             IMarkers markers = this.IsiImage as IMarkers;
             Size sensorSize;
-            // This assumes the image implements IMarkers. markers is not null-checked here.
+            // An image that does not implement IMarkers adds no marker columns.
+            if(markers != null)
             foreach(Marker marker in markers.Markers) {
                 MarkerRadiometric radiometric = marker as MarkerRadiometric;
                 if(radiometric != null) {
