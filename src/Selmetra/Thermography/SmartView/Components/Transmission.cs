@@ -110,9 +110,9 @@ namespace Selmetra.Thermography.SmartView.Components
     {
       get
       {
-        // The copy keeps Value and MinimumValue but not TransmissionSupported, which stays false;
-        // handlers are not copied either.
-        return new Transmission(transmission, this.MinimumValue);
+        // The copy keeps Value, MinimumValue and TransmissionSupported;
+        // handlers are not copied.
+        return new Transmission(this.TransmissionSupported, transmission, this.MinimumValue);
       }
     }
 
