@@ -142,11 +142,11 @@ namespace Selmetra.Thermography.SmartView.Components
 				// Append with an existing attribute name replaces that attribute, so repeated
 				// calls keep a single X and a single Y.
 				attrib = doc.CreateAttribute(pointXAttribute);
-				attrib.InnerText = point.X.ToString();
+				attrib.InnerText = point.X.ToString(CultureInfo.InvariantCulture);
 				node.Attributes.Append(attrib);
 
 				attrib = doc.CreateAttribute(pointYAttribute);
-				attrib.InnerText = point.Y.ToString();
+				attrib.InnerText = point.Y.ToString(CultureInfo.InvariantCulture);
 				node.Attributes.Append(attrib);
 			}
 		}
