@@ -260,6 +260,23 @@ namespace Selmetra.Tests
                 Assert.Equal(new[] { LanguageLookup.GetString("VOICE_ANNOTATION_CAN_NOT_BE_IMPORTED_FROM_THE_SELECTED_AUDIO_FILE") }, messages);
                 Assert.Equal(2500, form.Image.DurationMs);
                 Assert.Equal(" [00:00/00:02] ", Child<GroupBox>(form.VoiceAnnotation, "info").Text);
+
+                // An export that cannot be written is reported.
+                Answering(Child<Button>(form.VoiceAnnotation, "btnExport").PerformClick, dialog =>
+                {
+                    string message;
+                    if (IsMessageBox(dialog, out message))
+                    {
+                        messages.Add(message);
+                        Click(dialog, dialog.AcceptButton);
+                    }
+                    else
+                    {
+                        AcceptFile(dialog, "/proc/note.wav");
+                    }
+                });
+                Assert.Equal(2, messages.Count);
+                Assert.Contains("/proc/note.wav", messages[1]);
             }
         }
 
@@ -355,6 +372,9 @@ namespace Selmetra.Tests
                 {
                     Assert.Equal(average + 10 * frame, series.Values[frame], 3);
                 }
+
+                // A trend graph gives no picture to copy, so Copy leaves the clipboard alone.
+                Child<NChartControl>(form.Profile, "profileChartControl").ContextMenu.MenuItems[0].PerformClick();
             }
         }
 

@@ -63,6 +63,14 @@ namespace Selmetra.Tests
             Assert.Equal(marker.AverageTemp.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[4].Text);
             Assert.Equal(marker.TempRange.Max.ToString(TemperatureUnit.Celsius, image.AccurateRange, image.ApproximateRange, false), row.SubItems[5].Text);
 
+            // The exported grid holds the marker's own cells.
+            MemoryStream exported = new MemoryStream();
+            using (StreamWriter writer = new StreamWriter(exported))
+            {
+                marker.ExportData('\t', TemperatureUnit.Celsius, writer, null, null, null, null, null, null, null, null, "Points");
+            }
+            Assert.Contains("R1\t15.0\t16.0" + Environment.NewLine + "R2\t19.0\t20.0", System.Text.Encoding.UTF8.GetString(exported.ToArray()));
+
             // Ellipses and polygons read the cells inside them: an ellipse over the whole grid
             // leaves out the four corners (sum 93 of 319), a triangle on the top-left corner holds
             // 10, 11, 12, 14, 15 and 18.
@@ -191,6 +199,14 @@ namespace Selmetra.Tests
             Assert.Equal(new double[] { 14, 15, 16, 17 }, profile.OrderBy(p => p.X).Select(p => Math.Round(p.TemperatureValue.Celsius, 6)));
             Assert.Equal(14, line.TempRange.Min.Celsius, 6);
             Assert.Equal(17, line.TempRange.Max.Celsius, 6);
+
+            // A vertical line is found under the pointer, as a click selects it.
+            MarkerLine vertical = new MarkerLine(image.AccurateRange, image.ApproximateRange, image.CalculationsRange, TemperatureUnit.Celsius,
+                new RectangleF(2, 0, 0, 3), new RectangleF(0.6f, 0.1f, 0f, 0.8f));
+            image.AddMarker(vertical);
+            Rectangle view = new Rectangle(0, 0, 400, 400);
+            int x = (int)(vertical.Location.LocationRel.X * view.Width) - 3;
+            Assert.Contains(vertical, image.GetChildrenFromPoint(new Point(x, 200), view, IsiImage.SortMode.SortByZOrder));
         }
 
         [Fact]
