@@ -247,7 +247,7 @@ namespace Selmetra.Thermography.SmartView.Components
 					Maximum = newValue;
 				}
 
-				Value = (decimal)newValue;
+				Value = newValue;
 			}
 		}
 		#endregion Helper Methods
