@@ -34,6 +34,10 @@ namespace CalteZa.Gde.Tests
             Assert.Throws<OutOfBoundsException>(() => property.IntHI = 4);
             property.IntHI = 10;
             Assert.Throws<OutOfBoundsException>(() => property.IntDelta = 20);
+            // A zero step falls back to 1.
+            property.IntDelta = 0;
+            property.Value = "7";
+            Assert.Equal("7", property.Value);
         }
 
         [Fact]

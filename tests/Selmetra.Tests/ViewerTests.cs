@@ -104,6 +104,20 @@ namespace Selmetra.Tests
             Assert.Equal(40, hot.AverageTemp.Celsius, 6);
             Assert.Equal(10, cold.AverageTemp.Celsius, 6);
 
+            // With the cold spot as the delta reference, the hot spot's label shows the 30 °C
+            // difference, 54 °F; a reference not yet placed, without a reading, leaves the spot's
+            // own temperature.
+            image.DeltaTRefMarker = cold;
+            hot.TemperatureUnit = TemperatureUnit.Fahrenheit;
+            hot.DisplayTemperatureOnLabel = true;
+            Assert.Equal(hot.deltaSymbol + 54.0.ToString("F2"), hot.Label.Text);
+            image.DeltaTRefMarker = new MarkerPoint(image.AccurateRange, image.ApproximateRange, image.CalculationsRange,
+                TemperatureUnit.Celsius, PointF.Empty, PointF.Empty);
+            hot.SetLabelText();
+            Assert.Equal(hot.Temperature.ToString(TemperatureUnit.Fahrenheit, hot.AccurateRange, hot.ApproximateRange, false), hot.Label.Text);
+            // A label never given text is copied without one.
+            Assert.Null(((MarkerText)new MarkerText().Clone).Text);
+
             // Over the frames of a recording the cursors take each frame's hottest and coldest
             // pixel, and the calibration range spans all frames (1 to 50 °C, 10 °C wider).
             string path = Path.GetTempFileName();

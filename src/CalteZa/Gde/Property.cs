@@ -672,15 +672,14 @@ namespace CalteZa.Gde
             set
             {
                 this.intDelta = value;
-                // Only Int properties keep a zero or negative step; any other type falls back to
-                // 1.
-                if (this.intDelta <= 0 && this.Type != PropType.Int)
+                // A zero step, or a negative one on any type but Int, falls back to 1; a negative
+                // Int step is refused below.
+                if (this.intDelta == 0 || (this.intDelta < 0 && this.Type != PropType.Int))
                 {
                     this.intDelta = 1;
                 }
 
-                // The step may not exceed the maximum. An Int property with a zero step passes
-                // this test and then divides by zero when the value is revalidated.
+                // The step may not exceed the maximum.
                 if (this.intDelta < 0 || this.intDelta > this.IntHI)
                 {
                     throw new OutOfBoundsException(String.Format("{0}: Delta value not within the accepted range {1} to {2}", this.intDelta, 0, this.intHI));

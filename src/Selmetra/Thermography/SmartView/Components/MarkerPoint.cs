@@ -260,6 +260,8 @@ namespace Selmetra.Thermography.SmartView.Components
 				outerLength, innerWidth);
 			g.FillRectangle(insideBrush, innerX, innerY,
 				innerWidth, outerLength);
+			borderBrush.Dispose();
+			insideBrush.Dispose();
 		}
 
 		protected override Rectangle GetDrawLocation(Rectangle parentRect,
@@ -332,15 +334,13 @@ namespace Selmetra.Thermography.SmartView.Components
                                         else
                                         {
                                             MarkerRadiometric refMarker2 = refMarker as MarkerRadiometric;
-                                            if (refMarker2 != null)
+                                            if (refMarker2 != null && refMarker2.AverageTemp != null)
                                             {
                                                 double convCelsiusTemp = 0;
 
-                                                // The difference is taken directly in the display
-                                                // unit. ConvertToDisplayUnits then scales a
-                                                // Fahrenheit difference again by 9/5, so for
-                                                // Fahrenheit the value shown is 1.8 times the
-                                                // Fahrenheit difference.
+                                                // The difference is taken in Celsius (a Kelvin
+                                                // difference is the same) and ConvertToDisplayUnits
+                                                // scales it to the display unit.
                                                 switch (this.TemperatureUnit)
                                                 {
                                                     case TemperatureUnit.Celsius:
@@ -350,7 +350,7 @@ namespace Selmetra.Thermography.SmartView.Components
                                                         break;
                                                     case TemperatureUnit.Fahrenheit:
                                                         {
-                                                            convCelsiusTemp = this.AverageTemp.Fahrenheit - refMarker2.AverageTemp.Fahrenheit;
+                                                            convCelsiusTemp = this.AverageTemp.Celsius - refMarker2.AverageTemp.Celsius;
                                                         }
                                                         break;
                                                     case TemperatureUnit.Kelvin:

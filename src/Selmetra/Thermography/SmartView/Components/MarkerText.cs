@@ -44,8 +44,8 @@ namespace Selmetra.Thermography.SmartView.Components {
             MarkerText mText = newImage as MarkerText;
             if (mText != null) {
                 mText.TextAlignment = this.TextAlignment;
-                // string.Copy throws when Text is null, so Text must be set before copying.
-                mText.Text = string.Copy(this.Text);
+                // A marker whose text was never set copies no text.
+                mText.Text = this.Text == null ? null : string.Copy(this.Text);
                 mText.textBufferPixels = this.textBufferPixels;
 
                 // Assign this marker's locations
